@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows the target while pressed and hides it on release.
+/// </summary>
+public class HoverTooltip : MonoBehaviour
+{
+    public GameObject target;
+
+    public void Awake()
+    {
+        // Adds a new UIEventTrigger rather than reusing an existing one.
+        var collider = gameObject.AddComponent<UIEventTrigger>();
+
+        collider.onPress.Add(new EventDelegate(this, "Show"));
+        collider.onRelease.Add(new EventDelegate(this, "Hide"));
+    }
+
+    public void Show() { target.gameObject.SetActive(true); }
+    public void Hide() { target.gameObject.SetActive(false); }
+}

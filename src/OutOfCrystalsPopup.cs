@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Behaviour comes entirely from BuyWithRubysPopup.
+/// </summary>
+public class OutOfCrystalsPopup : BuyWithRubysPopup
+{
+}
