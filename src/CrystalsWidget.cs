@@ -35,8 +35,8 @@ public class CrystalsWidget : MonoBehaviour
     
     public void GoToShop()
     {
-        // The shop cannot be opened until the tutorial reaches TappedOnFiguresButton.
-        if(TutorialPersistance.Value < TutorialProgress.TappedOnFiguresButton)
+        // The shop cannot be opened until the tutorial reaches t3_BlockingTutorialsDone.
+        if(TutorialPersistance.Value < TutorialProgress.t3_BlockingTutorialsDone)
             return;
         ScreenManager.Instance.SwitchScene(typeof(ShopScene), ShopType.Valuables);
     }

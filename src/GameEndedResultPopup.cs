@@ -504,7 +504,7 @@ public class GameEndedResultPopup : MonoBehaviour
 
         // Before the tutorial reaches the nectar step, marks the mission finished and goes back to
         // level selection instead of the next level.
-        if (TutorialPersistance.Value < TutorialProgress.t2_NectarAcquired)
+        if (TutorialPersistance.Value < TutorialProgress.t2_GiftResolved)
         {
             TutorialPersistance.Update(TutorialProgress.t1_MissionFinished);
             ScreenManager.Instance.SwitchScene(typeof(ChooseLevelScene));

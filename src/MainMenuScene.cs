@@ -40,7 +40,7 @@ public class MainMenuScene : SceneBase
     {
         // The opening route depends on tutorial stage: a new player goes straight into the first
         // level with a starting grant of 80 crystals and 5 rubies.
-        if (TutorialPersistance.Value == TutorialProgress.NotStarted)
+        if (TutorialPersistance.Value == TutorialProgress.t0_None)
         {
             ScreenManager.Instance.SwitchScene(typeof(GamePlayScene), LevelsManager.LevelInfos[0]);
             InventoryManager.GrantItems(InventoryItemType.Crystal, 80, false);

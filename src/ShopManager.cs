@@ -39,10 +39,10 @@ public class ShopManager : MonoBehaviour
         {
             // Store products are fetched asynchronously; the valuables tab waits each frame until
             // fetching ends.
-            if(Purchaser.Instance.FetchingState == StoreFetchingState.Ongoing)
+            if(Purchaser.Instance.FetchingState == StoreFetchingState.Fetching)
             {
                 loadingIcon.gameObject.SetActive(true);
-                while (Purchaser.Instance.FetchingState == StoreFetchingState.Ongoing)
+                while (Purchaser.Instance.FetchingState == StoreFetchingState.Fetching)
                 {
                     yield return null;
                 }

@@ -1,0 +1,71 @@
+// Stand-in for NGUI's touch handling, event lists and helpers (a UI kit, not part of this build).
+// Screen is 1280x720 with its centre at the world origin, 360 pixels to a world unit.
+using System.Collections.Generic;
+using UnityEngine;
+
+[System.Serializable]
+public class EventDelegate
+{
+	readonly MonoBehaviour target;
+	readonly string methodName;
+
+	public EventDelegate(MonoBehaviour target, string methodName)
+	{
+		this.target = target;
+		this.methodName = methodName;
+	}
+
+	/// <summary>Calls the target's public method of that name, with no arguments.</summary>
+	public void Execute() { target.GetType().GetMethod(methodName).Invoke(target, null); }
+}
+
+public class UIEventTrigger : MonoBehaviour
+{
+	public List<EventDelegate> onPress = new List<EventDelegate>();
+	public List<EventDelegate> onRelease = new List<EventDelegate>();
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+}
+
+public class UICamera : MonoBehaviour
+{
+	public static Camera currentCamera { get { return Camera.main; } }
+
+	/// <summary>Where the finger or mouse is, in screen pixels.</summary>
+	public static Vector2 lastTouchPosition { get { return Input.mousePosition; } }
+
+	/// <summary>The object whose collider is under the finger; null when none.</summary>
+	public static GameObject hoveredObject
+	{
+		get
+		{
+			var collider = Physics2D.OverlapPoint(NGUIMath.ScreenToWorld(Input.mousePosition));
+			return collider != null ? collider.gameObject : null;
+		}
+	}
+}
+
+public static class NGUIMath
+{
+	/// <summary>A screen point in the transform's local space (pixels under the UI Root).</summary>
+	public static Vector2 ScreenToPixels(Vector2 pos, Transform relativeTo)
+	{
+		return relativeTo.InverseTransformPoint(ScreenToWorld(pos));
+	}
+
+	internal static Vector3 ScreenToWorld(Vector2 pos)
+	{
+		float half = Screen.height / 2f;
+		return new Vector3((pos.x - Screen.width / 2f) / half, (pos.y - half) / half);
+	}
+}
+
+public static class NGUITools
+{
+	/// <summary>Takes a GameObject out of its parent at once, then destroys it at frame end.</summary>
+	public static void Destroy(Object obj)
+	{
+		var go = obj as GameObject;
+		if (go != null) go.transform.parent = null;
+		Object.Destroy(obj);
+	}
+}
