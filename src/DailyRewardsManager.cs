@@ -10,7 +10,7 @@ public class DailyRewardsManager
 
     /// <summary>
     /// Counts a new reward day when more than 16 hours have passed since the last saved UTC time.
-    /// With no saved time it always returns false and never saves one.
+    /// With no saved time it saves the current time and returns false.
     /// </summary>
     public static bool ShouldRunDailyReward()
     {
@@ -28,6 +28,8 @@ public class DailyRewardsManager
                 return true;
             }
         }
+        else
+            ES.Save(keyDailyRewardsLastDay, DateTime.UtcNow);
 
         return false;
     }
