@@ -14,6 +14,21 @@ public class FreeRollVideoPopup : ParametrisedPopup
 
 	private bool isAdReady;
 
+	/// <summary>
+	/// The free roll's fixed eight-slot wheel.
+	/// </summary>
+	public static readonly ItemGrant[] Rewards = new ItemGrant[]
+	{
+		new ItemGrant(InventoryItemType.Crystal, 200, false),
+		new ItemGrant(InventoryItemType.Ruby, 1, false),
+		new ItemGrant(InventoryItemType.Crystal, 100, false),
+		new ItemGrant(InventoryItemType.Crystal, 50, false),
+		new ItemGrant(InventoryItemType.Ruby, 3, false),
+		new ItemGrant(InventoryItemType.Magic_1, 1, false),
+		new ItemGrant(InventoryItemType.Magic_2, 1, false),
+		new ItemGrant(InventoryItemType.Magic_1, 1, false)
+	};
+
 	public override void InitPopup(object arg)
 	{
 		isAdReady = Advertisement.IsReady("rewardedVideo");
@@ -62,18 +77,7 @@ public class FreeRollVideoPopup : ParametrisedPopup
 		// spun.
 		if (!FreeRollsManager.GetTimeUntilShopFreeRoll().HasValue)
 		{
-			ItemGrant[] rewards = new ItemGrant[]
-			{
-				new ItemGrant(InventoryItemType.Crystal, 200, false),
-				new ItemGrant(InventoryItemType.Ruby, 1, false),
-				new ItemGrant(InventoryItemType.Crystal, 100, false),
-				new ItemGrant(InventoryItemType.Crystal, 50, false),
-				new ItemGrant(InventoryItemType.Ruby, 3, false),
-				new ItemGrant(InventoryItemType.Magic_1, 1, false),
-				new ItemGrant(InventoryItemType.Magic_2, 1, false),
-				new ItemGrant(InventoryItemType.Magic_1, 1, false)
-			};
-			SpinShieldPopupParams arg = new SpinShieldPopupParams(rewards, delegate
+			SpinShieldPopupParams arg = new SpinShieldPopupParams(Rewards, delegate
 			{
 			}, "downArrow");
 			GameWidePopupController.Instance.Show("SpinShield", arg);

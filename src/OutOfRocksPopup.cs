@@ -53,7 +53,7 @@ public class OutOfRocksPopup : MonoBehaviour
         GamePlayScene.Instance.HideOutOfRocksPopup();
         if (victory)
         {
-            float shieldRatio = LivesBar.Instance.PercentShieldsLeft(shieldsLeft - enemiesLeft);
+            float shieldRatio = LivesBar.Instance.PercentShieldsLeft(enemiesLeft);
             float scoreRatio = GameplayScoreManager.GetScoreRatio();
             // Surplus shields weigh 60% and score weighs 40%. For example, a shield ratio of 0.5
             // and a score ratio of 1.0 give 0.7.

@@ -368,6 +368,8 @@ public static class SceneBuilder
 		result.accuracy = Sprite(go, "AccuracyStar").gameObject.AddComponent<TweenColor>();
 		result.flawless = Sprite(go, "FlawlessStar").gameObject.AddComponent<TweenColor>();
 		result.wealth = Sprite(go, "WealthStar").gameObject.AddComponent<TweenScale>();
+		// Still until the result plays them, so an unearned star stays blacked out.
+		result.victory.enabled = result.accuracy.enabled = result.flawless.enabled = result.wealth.enabled = false;
 		result.buttonFinishSuccess = Button(go, "Next", "Next level");
 		result.buttonFinishFailure = Button(go, "Retry", "Retry");
 		result.buttonFinishTutorial = Button(go, "Continue", "Continue");

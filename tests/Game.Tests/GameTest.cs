@@ -36,6 +36,7 @@ public abstract class GameTest : IDisposable
 	{
 		foreach (var (type, field) in ProcessState)
 			type.GetField(field, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).SetValue(null, null);
+		StatsCalculator.ClearCache();
 		Engine.Reset();
 		Engine.Log = Log;
 		UnityEngine.Random.InitState(7);
