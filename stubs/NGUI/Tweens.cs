@@ -5,8 +5,8 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
-	public enum Style { Once, Loop, PingPong }
+	public enum Method { Linear, EaseOut, EaseInOut }
+	public enum Style { Once, PingPong }
 
 	public Method method = Method.Linear;
 	public Style style = Style.Once;
@@ -14,9 +14,6 @@ public abstract class UITweener : MonoBehaviour
 
 	float factor;
 	int direction = 1;
-
-	/// <summary>How far the tween is from `from` (0) to `to` (1), before easing.</summary>
-	public float tweenFactor { get { return factor; } }
 
 	/// <summary>Enables the tween, running forward from where it stands.</summary>
 	public void PlayForward() { Play(1); }
@@ -44,15 +41,11 @@ public abstract class UITweener : MonoBehaviour
 		Sample();
 	}
 
-	/// <summary>Advances by real time; a Once play disables the tween at its end, Loop wraps, PingPong turns.</summary>
+	/// <summary>Advances by real time; a Once play disables the tween at its end, PingPong turns.</summary>
 	protected void Update()
 	{
 		factor += direction * (duration > 0f ? Time.unscaledDeltaTime / duration : 1f);
-		if (style == Style.Loop)
-		{
-			factor -= MathF.Floor(factor);
-		}
-		else if (style == Style.PingPong && (factor > 1f || factor < 0f))
+		if (style == Style.PingPong && (factor > 1f || factor < 0f))
 		{
 			direction = -direction;
 			factor = factor > 1f ? 2f - factor : -factor;
@@ -68,8 +61,7 @@ public abstract class UITweener : MonoBehaviour
 	void Sample()
 	{
 		var t = factor;
-		if (method == Method.EaseIn) t = 1f - MathF.Cos(t * MathF.PI / 2f);
-		else if (method == Method.EaseOut) t = MathF.Sin(t * MathF.PI / 2f);
+		if (method == Method.EaseOut) t = MathF.Sin(t * MathF.PI / 2f);
 		else if (method == Method.EaseInOut) t -= MathF.Sin(t * 2f * MathF.PI) / (2f * MathF.PI);
 		OnUpdate(t);
 	}
@@ -192,14 +184,10 @@ public class TweenScale : UITweener
 
 public class UIPlayTween : MonoBehaviour
 {
-	/// <summary>The object whose tweens play; this object when unset.</summary>
-	public GameObject tweenTarget;
-	public bool includeChildren;
-
-	/// <summary>Plays every tween on the target (and its children when includeChildren) forward or back.</summary>
+	/// <summary>Plays every tween on this object forward or back.</summary>
 	public void Play(bool forward)
 	{
-		foreach (var tween in Tweens())
+		foreach (var tween in gameObject.GetComponents<UITweener>())
 		{
 			if (forward) tween.PlayForward();
 			else tween.PlayReverse();
@@ -208,12 +196,6 @@ public class UIPlayTween : MonoBehaviour
 
 	public void ResetTweensToBeginning()
 	{
-		foreach (var tween in Tweens()) tween.ResetToBeginning();
-	}
-
-	UITweener[] Tweens()
-	{
-		var target = tweenTarget != null ? tweenTarget : gameObject;
-		return includeChildren ? target.GetComponentsInChildren<UITweener>(true) : target.GetComponents<UITweener>();
+		foreach (var tween in gameObject.GetComponents<UITweener>()) tween.ResetToBeginning();
 	}
 }

@@ -1,6 +1,4 @@
-// Stand-in for Unity Analytics (a remote service, not part of this build): records each event and logs it.
-using System.Collections.Generic;
-
+// Stand-in for Unity Analytics (a remote service, not part of this build): logs each event.
 namespace UnityEngine.Analytics
 {
 	public enum AnalyticsResult { Ok }
@@ -9,14 +7,10 @@ namespace UnityEngine.Analytics
 
 	public static class Analytics
 	{
-		/// <summary>Every event sent, in order, one line each.</summary>
-		public static readonly List<string> Events = new List<string>();
-
 		public static AnalyticsResult SetUserId(string userId) { return Record("SetUserId " + userId); }
 
 		internal static AnalyticsResult Record(string line)
 		{
-			Events.Add(line);
 			Debug.Log("Analytics: " + line);
 			return AnalyticsResult.Ok;
 		}

@@ -275,9 +275,8 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Copies the original's hierarchy with new component instances (field initializers run), then
-		/// their fields: for the game's scripts the public and [SerializeField] ones, for the stand-ins
-		/// all. References into the copied hierarchy point into the copy, also inside lists, arrays and
-		/// [Serializable] classes.
+		/// their fields: for the game's scripts the public ones, for the stand-ins all. References into
+		/// the copied hierarchy point into the copy, also inside lists, arrays and [Serializable] classes.
 		/// </summary>
 		internal static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation)
 		{
@@ -360,7 +359,7 @@ namespace UnityEngine
 			for (var t = type; t != typeof(object) && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (t.Assembly == typeof(Engine).Assembly
-						|| (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType))
+						|| f.IsPublic && !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType))
 						list.Add(f);
 			return fields[type] = list.ToArray();
 		}
@@ -413,7 +412,7 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Frame times set by Engine.Tick; time and timeSinceLevelLoad are scaled, realtime is not.</summary>
+	/// <summary>Frame times set by Engine.Tick; timeSinceLevelLoad is scaled.</summary>
 	public static class Time
 	{
 		internal static double now, real;
@@ -421,9 +420,7 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float timeScale { get; set; } = 1;
-		public static float time => (float)now;
 		public static float timeSinceLevelLoad => (float)now;
-		public static float realtimeSinceStartup => (float)real;
 	}
 
 	/// <summary>The pointer (mouse button 0) and back key state that the driver sets.</summary>

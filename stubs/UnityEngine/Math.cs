@@ -56,7 +56,7 @@ namespace UnityEngine
 
 	public struct Vector4
 	{
-		public float x, y, z, w;
+		public float x, y;
 
 		public static implicit operator Vector4(Vector2 v) => new Vector4 { x = v.x, y = v.y };
 	}

@@ -48,8 +48,6 @@ namespace UnityEngine
 	{
 		class Store
 		{
-			public Dictionary<string, int> ints = new Dictionary<string, int>();
-			public Dictionary<string, float> floats = new Dictionary<string, float>();
 			public Dictionary<string, string> strings = new Dictionary<string, string>();
 		}
 
@@ -67,27 +65,16 @@ namespace UnityEngine
 			File.WriteAllText(FilePath, JsonSerializer.Serialize(S, options));
 		}
 
-		public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key);
-		public static int GetInt(string key, int defaultValue = 0) => S.ints.TryGetValue(key, out var v) ? v : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0) => S.floats.TryGetValue(key, out var v) ? v : defaultValue;
+		public static bool HasKey(string key) => S.strings.ContainsKey(key);
 		public static string GetString(string key, string defaultValue = "") => S.strings.TryGetValue(key, out var v) ? v : defaultValue;
 
-		public static void SetInt(string key, int value) { Remove(key); S.ints[key] = value; Save(); }
-		public static void SetFloat(string key, float value) { Remove(key); S.floats[key] = value; Save(); }
-		public static void SetString(string key, string value) { Remove(key); S.strings[key] = value; Save(); }
-		public static void DeleteKey(string key) { Remove(key); Save(); }
+		public static void SetString(string key, string value) { S.strings[key] = value; Save(); }
+		public static void DeleteKey(string key) { S.strings.Remove(key); Save(); }
 
 		public static void DeleteAll()
 		{
 			store = new Store();
 			Save();
-		}
-
-		static void Remove(string key)
-		{
-			S.ints.Remove(key);
-			S.floats.Remove(key);
-			S.strings.Remove(key);
 		}
 	}
 
@@ -199,9 +186,6 @@ namespace UnityEngine
 	public sealed class ExecuteInEditMode : Attribute { }
 
 	public sealed class HideInInspector : Attribute { }
-
-	/// <summary>Instantiate copies this private field like a public one.</summary>
-	public sealed class SerializeField : Attribute { }
 }
 
 namespace UnityEngine.Playables

@@ -87,19 +87,6 @@ namespace UnityEngine
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
 
-		/// <summary>A child by name, or a path of names separated by '/'.</summary>
-		public Transform Find(string name)
-		{
-			var t = this;
-			foreach (var part in name.Split('/'))
-			{
-				t = t.children.Find(c => c.name == part);
-				if (t is null)
-					return null;
-			}
-			return t;
-		}
-
 		/// <summary>A snapshot of the children, so they may be moved or destroyed while enumerating.</summary>
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 	}

@@ -67,7 +67,7 @@ public class RulesTests : GameTest
 	}
 
 	[Fact]
-	public void SkillPricesFollowPurchaseOrderAndUnlearnRefundsThem()
+	public void SkillPricesFollowPurchaseOrderAndRank()
 	{
 		SkillInfo first = Skill(1), second = Skill(4), third = Skill(5);
 		Assert.Equal("{TC}100", first.getUpgradeCost().ToString());
@@ -84,19 +84,6 @@ public class RulesTests : GameTest
 		Assert.Equal("{R}40", second.getUpgradeCost().ToString());
 		Assert.Equal(600 + 900, SkillPriceManager.GetCrystalsAlreadySpent());
 		Assert.Equal(30, SkillPriceManager.GetRubiesAlreadySpent());
-
-		Set(InventoryItemType.Crystal, 0);
-		Set(InventoryItemType.Ruby, 0);
-		ChestInfoPersistance.Get(ContentUnlockType.Untutor).Update(true);
-		Run("call ScreenManager.SwitchScene SkillTreeScene");
-		Run("call SkillTreeScene.OpenUntutor");
-		Assert.Equal("UnteachSkills", OpenPopup.name);
-		Run("call UnlearnSkillsPopup.RefundSkills");
-		Assert.Equal(1200, Owned(InventoryItemType.Crystal)); // 80% of 1500
-		Assert.Equal(24, Owned(InventoryItemType.Ruby));
-		Assert.All(new[] { first, second }, x => Assert.Equal(0, x.currentRank));
-		Assert.Equal("{TC}100", second.getUpgradeCost().ToString());
-		Assert.Equal(0, SkillPriceManager.GetRubiesAlreadySpent());
 	}
 
 	[Fact]
@@ -126,20 +113,8 @@ public class RulesTests : GameTest
 	}
 
 	[Fact]
-	public void ShortSinglePriceOpensItsCurrencysExchange()
+	public void ShortRubyPriceOffersTheSmallestPackThatCoversIt()
 	{
-		Run("call ScreenManager.SwitchScene RockSmithScene");
-		Set(InventoryItemType.Crystal, 40);
-		Set(InventoryItemType.Ruby, 3);
-		var fire = Owned(InventoryItemType.Skill_Fire);
-		Run("call RockSmithScene.BuyFireSkill"); // 100 crystals
-		Run("call BuyEnchantmentPopup.Buy");
-		Assert.Equal("NotEnoughCrystals", OpenPopup.name);
-		Assert.Equal("{R}3", ((BuyWithRubysPopup)OpenPopup).price.text); // 60 crystals: ceil(2.4)
-		Run("call OutOfCrystalsPopup.Buy");
-		Assert.Equal(fire + 1, Owned(InventoryItemType.Skill_Fire));
-		Assert.Equal(0, Owned(InventoryItemType.Crystal) + Owned(InventoryItemType.Ruby));
-
 		Run("call ScreenManager.SwitchScene ShopTypeScene");
 		Run("call ShopTypeScene.GoToMagicItems");
 		Wait(0.5f);

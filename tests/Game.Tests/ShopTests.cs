@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 using static InventoryItemType;
 
@@ -228,7 +229,7 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void CrystalPackIsBoughtWithRubiesAndADeclinedRubyPackGrantsNothing()
+	public void CrystalPackIsBoughtWithRubiesAndARubyPackDeclinedOrUnverifiedGrantsNothing()
 	{
 		ToArmory();
 		Set(Ruby, 25);
@@ -241,6 +242,16 @@ public class ShopTests : GameTest
 		Assert.False(panel.gameObject.activeSelf);
 		Assert.Equal((500, 5), (Owned(Crystal), Owned(Ruby)));
 		Assert.Contains("PaymentDeclined", Run("call RubyPackButton.Clicked #1"));
+		Assert.Equal((500, 5), (Owned(Crystal), Owned(Ruby)));
+		UnityPurchasing.StorePays = true;
+		try
+		{
+			Assert.Contains("Invalid receipt", Run("call RubyPackButton.Clicked #1"));
+		}
+		finally
+		{
+			UnityPurchasing.StorePays = false;
+		}
 		Assert.Equal((500, 5), (Owned(Crystal), Owned(Ruby)));
 	}
 
