@@ -19,21 +19,18 @@ public class TutorialPopup : MonoBehaviour
     };
 
     /// <summary>
-    /// Run by GamePlayScene on the paused level; each line waits for a touch. Ends when the level's
-    /// result shows.
+    /// Run by GamePlayScene on the paused level; each line waits for a touch on the mascot's text.
+    /// Ends when the level's result shows.
     /// </summary>
     public IEnumerator RunTutorial()
     {
         this.gameObject.SetActive(true);
         this.pet.CloseTextBox();
         yield return this.pet.WaitForOpenTextBox(this._lines[0], FaceSprite.faceSarcastic);
+        yield return this.pet.WaitForTextTouched();
         for (var i = 1; i < this._lines.Length; i++)
-        {
-            yield return this.WaitForTouch();
-            this.pet.dialogue.text = this._lines[i];
-        }
+            yield return this.pet.WaitForTextTouched(this._lines[i]);
 
-        yield return this.WaitForTouch();
         yield return this.pet.WaitForCloseTextBox(true);
         GamePlayScene.Instance.ToggleProgress(false);
 
@@ -50,17 +47,6 @@ public class TutorialPopup : MonoBehaviour
         }
 
         this.gameObject.SetActive(false);
-    }
-
-    /// <summary>
-    /// Waits a frame first, so the touch that ended the last wait does not count again.
-    /// </summary>
-    private IEnumerator WaitForTouch()
-    {
-        do
-        {
-            yield return null;
-        } while (!Input.GetMouseButtonDown(0));
     }
 
     /// <summary>

@@ -697,8 +697,10 @@ public static class SceneBuilder
 
 	static void Popups(GameWidePopupController c)
 	{
-		Popup<CreditsPopup>(c, "Credits").key = Label(c.popups.Last().gameObject, "Text", "Made by a small team that loves ballistas.");
-		Popup<DailyBankPopup>(c, "DailyBank").Message = Label(c.popups.Last().gameObject, "Message");
+		var credits = Popup<CreditsPopup>(c, "Credits");
+		credits.key = Label(credits.gameObject, "Text", "Made by a small team that loves ballistas.");
+		var bank = Popup<DailyBankPopup>(c, "DailyBank");
+		bank.Message = Label(bank.gameObject, "Message");
 		var daily = Popup<DailyRewardsRollPopup>(c, "DailyReward");
 		daily.backgrounds = Enumerable.Range(1, 8).Select(i => Sprite(daily.gameObject, "Day" + i)).ToArray();
 		daily.miniWheels = daily.backgrounds.Select(x => Sprite(x.gameObject, "Wheel")).ToArray();
@@ -715,12 +717,15 @@ public static class SceneBuilder
 		circle.rewardIcons = Enumerable.Range(1, 8).Select(i => Icon(circle.wheel.gameObject, "Slot" + i)).ToArray();
 		circle.slotIcons = new[] { "Left", "Center", "Right" }.Select(x => Sprite(circle.gameObject, x + "Pointer")).ToArray();
 
-		Popup<MessageBoxPopup>(c, "MessageBox").description = Label(c.popups.Last().gameObject, "Message");
+		var message = Popup<MessageBoxPopup>(c, "MessageBox");
+		message.description = Label(message.gameObject, "Message");
 		var rubies = Popup<OutOfRubysPopup>(c, "OutOfRubys");
 		rubies.description = Label(rubies.gameObject, "Message");
 		rubies.price = Label(rubies.gameObject, "Price");
-		Popup<OutOfCrystalsPopup>(c, "NotEnoughCrystals").price = Label(c.popups.Last().gameObject, "Price");
-		Popup<BuyWithRubysPopup>(c, "BuyWithRubys").price = Label(c.popups.Last().gameObject, "Price");
+		var crystals = Popup<OutOfCrystalsPopup>(c, "NotEnoughCrystals");
+		crystals.price = Label(crystals.gameObject, "Price");
+		var exchange = Popup<BuyWithRubysPopup>(c, "BuyWithRubys");
+		exchange.price = Label(exchange.gameObject, "Price");
 		var enchant = Popup<BuyEnchantmentPopup>(c, "BuyEnchantment");
 		enchant.Icon = Sprite(enchant.gameObject, "Icon");
 		enchant.Name = Label(enchant.gameObject, "Name");
@@ -764,7 +769,8 @@ public static class SceneBuilder
 		offer.itemIcon = Sprite(offer.gameObject, "Icon");
 		offer.itemPrice = Label(offer.gameObject, "Price");
 		offer.timeText = Label(offer.gameObject, "Time");
-		Popup<UnlearnSkillsPopup>(c, "UnteachSkills").summary = Label(c.popups.Last().gameObject, "Summary");
+		var unlearn = Popup<UnlearnSkillsPopup>(c, "UnteachSkills");
+		unlearn.summary = Label(unlearn.gameObject, "Summary");
 		Popup<RewardRollPopup>(c, "RewardRoll");
 		var roll = Popup<FreeRollVideoPopup>(c, "FreeRollVideo");
 		roll.timer = Label(roll.gameObject, "Timer");

@@ -18,7 +18,7 @@ public static class GiftServer
 	public static string Answer(string path)
 	{
 		if (!path.StartsWith(RedeemPath)) return string.Empty;
-		var key = Uri.UnescapeDataString(path.Substring(RedeemPath.Length));
+		var key = path.Substring(RedeemPath.Length);
 
 		foreach (var line in File.ReadLines(Path.Combine(AppContext.BaseDirectory, "GiftServer", "keys.txt")).Skip(1))
 		{

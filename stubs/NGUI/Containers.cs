@@ -32,14 +32,14 @@ public class UIScrollView : MonoBehaviour
 
 public class UIGrid : MonoBehaviour
 {
-	public float cellWidth = 100f;
+	const float CellWidth = 100f;
 
-	/// <summary>Lays the children out in one row, cellWidth apart, in child order.</summary>
+	/// <summary>Lays the children out in one row, CellWidth apart, in child order.</summary>
 	public void Reposition()
 	{
 		for (var i = 0; i < transform.childCount; i++)
 		{
-			transform.GetChild(i).localPosition = new Vector3(i * cellWidth, 0f, 0f);
+			transform.GetChild(i).localPosition = new Vector3(i * CellWidth, 0f, 0f);
 		}
 	}
 }

@@ -6,10 +6,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class YieldInstruction { }
-
 	/// <summary>Waits scaled time (Time.timeScale 0 holds it).</summary>
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 
@@ -39,7 +37,7 @@ namespace UnityEngine
 	/// A running coroutine: a stack of routines, a nested IEnumerator running to its end before its
 	/// caller goes on. Another coroutine yielding this one waits until it ends or is stopped.
 	/// </summary>
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal readonly MonoBehaviour owner;
 		internal bool done;

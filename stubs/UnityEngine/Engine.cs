@@ -142,7 +142,7 @@ namespace UnityEngine
 			return list;
 		}
 
-		static bool Runs(MonoBehaviour b) => b.started && b.enabled && !b.destroyed && b.go.activeInHierarchy;
+		static bool Runs(MonoBehaviour b) => b.started && b.enabled && b.go.activeInHierarchy;
 
 		/// <summary>Calls the named message (any visibility; the one argument if given) if the script has it; errors are logged.</summary>
 		internal static object Send(MonoBehaviour b, string name, object arg = null)
@@ -384,17 +384,11 @@ namespace UnityEngine
 			var max = new Vector2[cs.Count];
 			for (int i = 0; i < cs.Count; i++)
 				cs[i].Bounds(out min[i], out max[i]);
-			var order = Enumerable.Range(0, cs.Count).OrderBy(i => min[i].x).ToArray();
-			var found = new List<(int, int)>();
-			for (int k = 0; k < order.Length; k++)
-				for (int n = k + 1; n < order.Length && min[order[n]].x < max[order[k]].x; n++)
-				{
-					int i = Math.Min(order[k], order[n]), j = Math.Max(order[k], order[n]);
+			var pairs = new List<(Collider2D, Collider2D)>();
+			for (int i = 0; i < cs.Count; i++)
+				for (int j = i + 1; j < cs.Count; j++)
 					if (cs[i].go != cs[j].go && min[i].x < max[j].x && min[j].x < max[i].x && min[i].y < max[j].y && min[j].y < max[i].y)
-						found.Add((i, j));
-				}
-			found.Sort();
-			var pairs = found.Select(p => ((Collider2D)cs[p.Item1], (Collider2D)cs[p.Item2])).ToList();
+						pairs.Add((cs[i], cs[j]));
 			foreach (var (a, b) in pairs)
 				if (!touching.Contains((a, b)))
 				{

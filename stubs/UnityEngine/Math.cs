@@ -72,11 +72,7 @@ namespace UnityEngine
 		public static Quaternion Euler(float x, float y, float z) => new Quaternion { euler = new Vector3(x, y, z) };
 
 		/// <summary>Each angle in 0..360, as Unity reports them.</summary>
-		public Vector3 eulerAngles
-		{
-			get => new Vector3(Wrap(euler.x), Wrap(euler.y), Wrap(euler.z));
-			set => euler = value;
-		}
+		public Vector3 eulerAngles => new Vector3(Wrap(euler.x), Wrap(euler.y), Wrap(euler.z));
 
 		static float Wrap(float a) => a - 360 * (float)Math.Floor(a / 360);
 

@@ -46,34 +46,28 @@ namespace UnityEngine
 	/// </summary>
 	public class PlayerPrefs
 	{
-		class Store
-		{
-			public Dictionary<string, string> strings = new Dictionary<string, string>();
-		}
-
-		static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
-		static Store store;
+		static Dictionary<string, string> store;
 
 		static string FilePath => Path.Combine(Application.persistentDataPath, "prefs.json");
-		static Store S { get { if (store == null) Load(); return store; } }
+		static Dictionary<string, string> S { get { if (store == null) Load(); return store; } }
 
-		internal static void Load() => store = File.Exists(FilePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath), options) : new Store();
+		internal static void Load() => store = File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath)) : new Dictionary<string, string>();
 
 		public static void Save()
 		{
 			Directory.CreateDirectory(Application.persistentDataPath);
-			File.WriteAllText(FilePath, JsonSerializer.Serialize(S, options));
+			File.WriteAllText(FilePath, JsonSerializer.Serialize(S));
 		}
 
-		public static bool HasKey(string key) => S.strings.ContainsKey(key);
-		public static string GetString(string key, string defaultValue = "") => S.strings.TryGetValue(key, out var v) ? v : defaultValue;
+		public static bool HasKey(string key) => S.ContainsKey(key);
+		public static string GetString(string key, string defaultValue = "") => S.TryGetValue(key, out var v) ? v : defaultValue;
 
-		public static void SetString(string key, string value) { S.strings[key] = value; Save(); }
-		public static void DeleteKey(string key) { S.strings.Remove(key); Save(); }
+		public static void SetString(string key, string value) { S[key] = value; Save(); }
+		public static void DeleteKey(string key) { S.Remove(key); Save(); }
 
 		public static void DeleteAll()
 		{
-			store = new Store();
+			store = new Dictionary<string, string>();
 			Save();
 		}
 	}

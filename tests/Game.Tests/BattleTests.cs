@@ -47,8 +47,6 @@ public class BattleTests : GameTest
 
 	static Enemy[] Of(string type) => Enemies.Where(x => x.subwaveData.MonsterType == type).ToArray();
 
-	static bool ResultShown => GamePlayScene.Instance.resultPopup.gameObject.activeSelf;
-
 	[Fact]
 	public void HeldFireKillsAnEscapeCostsAShieldAndTheLevelEndsInVictoryOrDefeat()
 	{
@@ -67,7 +65,7 @@ public class BattleTests : GameTest
 		Wait(1.5f);
 		Assert.Contains("Title: Victory!", Run("show"));
 		Assert.True(LevelStarsPersistance.Get("1-2").VictoryStar);
-		Assert.Equal(1, InventoryManager.GetOwnedCount(InventoryItemType.Crystal));
+		Assert.Equal(1, Owned(InventoryItemType.Crystal));
 
 		Run("call GameEndedResultPopup.RetryLevel");
 		Assert.Contains("Shields: 5", Run("show"));
@@ -159,7 +157,7 @@ public class BattleTests : GameTest
 		Run("call ElementalSkillsController.ActivateFire");
 		Run("call ElementalSkillsController.ActivateFire"); // cooling down: not spent
 		Assert.Contains("FireCharges: 1", Run("show"));
-		Assert.Equal(1, InventoryManager.GetOwnedCount(InventoryItemType.Skill_Fire));
+		Assert.Equal(1, Owned(InventoryItemType.Skill_Fire));
 		var imp = Enemies.Single();
 		Shoot(imp);
 		Wait(1);

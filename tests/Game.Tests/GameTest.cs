@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -8,7 +9,7 @@ using Xunit;
 
 /// <summary>
 /// Each test gets its own save folder and a fresh scene built by the example's builder; a script
-/// error logged by the engine during the test fails it.
+/// error logged by the engine, or a command that fails, during the test fails it.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
@@ -57,11 +58,26 @@ public abstract class GameTest : IDisposable
 
 	protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 
+	protected static bool ResultShown => GamePlayScene.Instance.resultPopup.gameObject.activeSelf;
+
+	protected static ParametrisedPopup OpenPopup => GameWidePopupController.Instance.popups.FirstOrDefault(x => x.gameObject.activeInHierarchy);
+
+	protected static SkillInfo Skill(int id) => SkillsManager.Instance.skillsCache.First(x => x.id == id);
+
+	protected static int Owned(InventoryItemType type) => InventoryManager.GetOwnedCount(type);
+
+	protected static void Set(InventoryItemType type, int amount)
+	{
+		InventoryManager.RemoveItems(type, Owned(type));
+		InventoryManager.GrantItems(type, amount);
+	}
+
 	public void Dispose()
 	{
 		Engine.Log = Console.Out;
 		if (Directory.Exists(SaveDir))
 			Directory.Delete(SaveDir, true);
 		Assert.DoesNotContain("Exception", Log.ToString());
+		Assert.DoesNotContain("error: ", Log.ToString());
 	}
 }

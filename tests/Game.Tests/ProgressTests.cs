@@ -72,23 +72,22 @@ public class ProgressTests : GameTest
 	}
 
 	[Fact]
-	public void FirstPlayIsTheTutorialLevelWonByTaps()
+	public void FirstPlayIsTheTutorialLevelTalkedThroughThenWonByTaps()
 	{
 		Run("call MainMenuScene.Play");
 		Wait(1);
 		Assert.Contains("Dialogue: [251806]Demons!", Run("show"));
-		Run("tap 640 100");
+		Run("call MascottController.TextTouched");
 		Assert.Contains("Dialogue: [251806]Each one that gets through", Run("show"));
 		for (var i = 0; i < 4; i++)
 		{
 			Assert.True(GamePlayScene.Instance.IsPaused);
-			Run("tap 640 100");
-			Wait(0.1f);
+			Run("call MascottController.TextTouched");
 		}
 		Wait(1);
 		Assert.False(GamePlayScene.Instance.IsPaused);
 		var bolts = 0;
-		while (!GamePlayScene.Instance.resultPopup.gameObject.activeSelf && bolts++ < 40)
+		while (!ResultShown && bolts++ < 40)
 		{
 			var enemy = UnityEngine.Object.FindObjectsOfType<Enemy>().FirstOrDefault(x => x.IsAlive);
 			if (enemy != null)
@@ -159,8 +158,8 @@ public class ProgressTests : GameTest
 		InventoryManager.GrantOwned(UpgradeItemType.Guardian_Minefield); // mines kill enemies while time runs
 		Run("call ScreenManager.SwitchScene ChooseLevelScene");
 		Run("call PlayLevelButton.Clicked #2");
-		var crystals = InventoryManager.GetOwnedCount(InventoryItemType.Crystal);
-		for (var i = 0; i < 30 && !GamePlayScene.Instance.resultPopup.gameObject.activeSelf; i++)
+		var crystals = Owned(InventoryItemType.Crystal);
+		for (var i = 0; i < 30 && !ResultShown; i++)
 			Wait(5);
 		Wait(8);
 		var shown = Run("show");
@@ -168,21 +167,21 @@ public class ProgressTests : GameTest
 		Assert.Contains("Button: Next level", shown);
 		var reward = int.Parse(GamePlayScene.Instance.resultPopup.crystalRewardValue.text);
 		Assert.True(reward > 0);
-		Assert.Equal(crystals + reward, InventoryManager.GetOwnedCount(InventoryItemType.Crystal));
+		Assert.Equal(crystals + reward, Owned(InventoryItemType.Crystal));
 		Assert.Equal(Color.black, GamePlayScene.Instance.resultPopup.flawless.GetComponent<UISprite>().color);
 		Assert.Equal(3, LevelStarsPersistance.Get("1-2").StarCount);
 
 		Run("call GameEndedResultPopup.GoToNextLevel");
 		Assert.Equal("1-3", WaveManager.Instance.CurrentLevelId);
 		Run("call NewEnemyPopup.Close");
-		for (var i = 0; i < 30 && !GamePlayScene.Instance.resultPopup.gameObject.activeSelf; i++)
+		for (var i = 0; i < 30 && !ResultShown; i++)
 			Wait(5);
 		Wait(8);
 		shown = Run("show");
 		Assert.Contains("Title: Defeat", shown);
 		Assert.Contains("Button: Retry", shown);
 		Run("call GameEndedResultPopup.RetryLevel");
-		Assert.False(GamePlayScene.Instance.resultPopup.gameObject.activeSelf);
+		Assert.False(ResultShown);
 		Assert.Equal("1-3", WaveManager.Instance.CurrentLevelId);
 		Assert.Equal(5, LivesBar.Instance.ShieldsLeft());
 	}
@@ -207,12 +206,12 @@ public class ProgressTests : GameTest
 
 		InventoryManager.GrantOwned(UpgradeItemType.Guardian_Bank);
 		HoursPass(17);
-		var rubies = InventoryManager.GetOwnedCount(InventoryItemType.Ruby);
+		var rubies = Owned(InventoryItemType.Ruby);
 		Run("call ScreenManager.SwitchScene ChooseLevelScene");
 		Assert.Contains("popup: DailyBank", Run("show"));
 		var bank = int.Parse(Find<DailyBankPopup>().Message.text.Split("{R}")[1]);
 		Assert.True(bank >= 1);
-		Assert.Equal(rubies + bank, InventoryManager.GetOwnedCount(InventoryItemType.Ruby));
+		Assert.Equal(rubies + bank, Owned(InventoryItemType.Ruby));
 		Run("call DailyBankPopup.Close");
 		Assert.Contains("popup: DailyReward", Run("show"));
 		Assert.Equal(2, DailyRewardsManager.DaysPassed);
@@ -229,7 +228,7 @@ public class ProgressTests : GameTest
 		var price = int.Parse(Find<SuperSpecialOfferPopup>().itemPrice.text.Replace("{R}", ""));
 		Run("call SuperSpecialOfferPopup.Buy");
 		Assert.True(InventoryManager.HasOwned(offer));
-		Assert.Equal(300 - price, InventoryManager.GetOwnedCount(InventoryItemType.Ruby));
+		Assert.Equal(300 - price, Owned(InventoryItemType.Ruby));
 		Assert.Contains("scene: ShopScene", Run("show"));
 	}
 

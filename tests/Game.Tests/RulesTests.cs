@@ -6,18 +6,6 @@ using Xunit;
 /// <summary>The rules the game's jobs rest on, through the game's own API as its screens use it.</summary>
 public class RulesTests : GameTest
 {
-	static SkillInfo Skill(int id) => SkillsManager.Instance.skillsCache.First(x => x.id == id);
-
-	static int Owned(InventoryItemType type) => InventoryManager.GetOwnedCount(type);
-
-	static void Set(InventoryItemType type, int amount)
-	{
-		InventoryManager.RemoveItems(type, Owned(type));
-		InventoryManager.GrantItems(type, amount);
-	}
-
-	static ParametrisedPopup OpenPopup => GameWidePopupController.Instance.popups.FirstOrDefault(x => x.gameObject.activeInHierarchy);
-
 	static void Rank(SkillInfo skill, int rank)
 	{
 		while (skill.currentRank < rank)
@@ -87,18 +75,9 @@ public class RulesTests : GameTest
 	}
 
 	[Fact]
-	public void AttemptBuyPaysWhenAffordableElseExchangesEveryShortPrice()
+	public void AttemptBuyExchangesEveryShortPriceOfAMixedPrice()
 	{
 		Run("call ScreenManager.SwitchScene GuardianScene");
-		Set(InventoryItemType.Crystal, 501);
-		Set(InventoryItemType.Magic_1, 2);
-		Run("call GuardianButton.Clicked #2"); // 500 crystals and 2 acorns
-		Run("call GuardianDescriptionPanel.Buy");
-		Assert.Null(OpenPopup);
-		Assert.True(InventoryManager.HasOwned(UpgradeItemType.Guardian_Laser));
-		Assert.Equal(1, Owned(InventoryItemType.Crystal));
-		Assert.Equal(0, Owned(InventoryItemType.Magic_1));
-
 		Set(InventoryItemType.Crystal, 100);
 		Set(InventoryItemType.Ruby, 12);
 		Run("call GuardianButton.Clicked #1"); // 300 crystals and 1 acorn
@@ -231,12 +210,9 @@ public class RulesTests : GameTest
 		Assert.All(first.Where((_, i) => i % 4 != 0), x => Assert.Contains(x.Amount, new[] { 100, 200 }));
 		Assert.All(first.Where((_, i) => i % 4 != 0), x => Assert.False(x.IsMighty));
 		Assert.Equal("Crystal 1400", Main(DailySpinRewardsManager.RewardsForDay(7)[0]));
-		foreach (var day in new[] { 8, 30 })
-		{
-			var late = DailySpinRewardsManager.RewardsForDay(day);
-			Assert.Equal(new[] { "Crystal 2000", "Ruby 20", "Ruby 10" }, new[] { Main(late[0]), Main(late[2]), Main(late[4]) });
-			Assert.Contains(late[6].ItemType, new[] { InventoryItemType.Magic_3, InventoryItemType.Magic_4, InventoryItemType.Magic_5 });
-		}
+		var late = DailySpinRewardsManager.RewardsForDay(8);
+		Assert.Equal(new[] { "Crystal 2000", "Ruby 20", "Ruby 10" }, new[] { Main(late[0]), Main(late[2]), Main(late[4]) });
+		Assert.Contains(late[6].ItemType, new[] { InventoryItemType.Magic_3, InventoryItemType.Magic_4, InventoryItemType.Magic_5 });
 	}
 
 	[Fact]

@@ -7,17 +7,7 @@ using static InventoryItemType;
 /// <summary>The armory and the screens it leads to, driven as a player taps them.</summary>
 public class ShopTests : GameTest
 {
-	static int Owned(InventoryItemType type) => InventoryManager.GetOwnedCount(type);
-
-	static void Set(InventoryItemType type, int amount)
-	{
-		InventoryManager.RemoveItems(type, Owned(type));
-		InventoryManager.GrantItems(type, amount);
-	}
-
-	static SkillInfo Skill(int id) => SkillsManager.Instance.skillsCache.First(x => x.id == id);
-
-	static string Popup => GameWidePopupController.Instance.popups.FirstOrDefault(x => x.gameObject.activeInHierarchy)?.name;
+	static string Popup => OpenPopup?.name;
 
 	static T Scene<T>() where T : SceneBase => (T)ScreenManager.Instance.CurrentScene;
 
