@@ -502,7 +502,7 @@ public class GameEndedResultPopup : MonoBehaviour
     {
         GamePlayScene.Instance.HideResultPopup();
 
-        // Before the tutorial reaches the nectar step, marks the mission finished and goes back to
+        // Before the tutorial reaches the gift step, marks the mission finished and goes back to
         // level selection instead of the next level.
         if (TutorialPersistance.Value < TutorialProgress.t2_GiftResolved)
         {
