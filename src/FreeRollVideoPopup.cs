@@ -73,10 +73,11 @@ public class FreeRollVideoPopup : ParametrisedPopup
 
 	public void ClickedPay()
 	{
-		// While the free roll is available, paying is skipped and the fixed eight-slot wheel is
-		// spun.
+		// While the free roll is available, paying is skipped: the hour's wait starts and the fixed
+		// eight-slot wheel is spun.
 		if (!FreeRollsManager.GetTimeUntilShopFreeRoll().HasValue)
 		{
+			FreeRollsManager.SetShopFreeRollToNow();
 			SpinShieldPopupParams arg = new SpinShieldPopupParams(Rewards, delegate
 			{
 			}, "downArrow");

@@ -238,7 +238,7 @@ public class ProgressTests : GameTest
 		Run("call GameWidePopupController.Show FreeRollVideo");
 		Assert.Contains("Timer: Now!", Run("show"));
 		var before = Counts();
-		Run("call FreeRollVideoPopup.ClickedWatch");
+		Run("call FreeRollVideoPopup.ClickedPay");
 		Wait(0.1f);
 		AssertWheelGrants(before);
 		Run("call SpinShieldPopup.Close");
@@ -249,6 +249,13 @@ public class ProgressTests : GameTest
 		before = Counts();
 		before[(int)InventoryItemType.Ruby] -= 5;
 		Run("call FreeRollVideoPopup.ClickedPay");
+		Wait(0.1f);
+		AssertWheelGrants(before);
+		Run("call SpinShieldPopup.Close");
+
+		Run("call GameWidePopupController.Show FreeRollVideo");
+		before = Counts();
+		Run("call FreeRollVideoPopup.ClickedWatch");
 		Wait(0.1f);
 		AssertWheelGrants(before);
 	}
