@@ -626,7 +626,6 @@ public static class SceneBuilder
 		var scene = Add<ShopScene>(root, "ShopScene");
 		var go = scene.gameObject;
 		scene.dynamicPanel = Add<UIScrollView>(go, "Items");
-		scene.dynamicPanel.gameObject.AddComponent<UIPanel>();
 		scene.DescriptionLabel = Label(go, "About");
 		var panel = scene.ShopDescriptionPanel = Off(go, "Description").AddComponent<ShopDescriptionPanel>();
 		panel.nameLabel = Label(panel.gameObject, "Name");
@@ -673,7 +672,6 @@ public static class SceneBuilder
 	{
 		var scene = Add<RewardScene>(root, "RewardScene");
 		scene.ScrollView = Add<UIScrollView>(scene.gameObject, "Rewards");
-		scene.ScrollView.gameObject.AddComponent<UIPanel>();
 		scene.SecretKeyAttention = Sprite(scene.gameObject, "SecretKey").gameObject.AddComponent<TweenScale>();
 		var slot = Add<RewardSlot>(null, "RewardSlot");
 		slot.descriptionLabel = Label(slot.gameObject, "Reward");

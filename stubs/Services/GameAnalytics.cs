@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace GameAnalyticsSDK
 {
-	public class GameAnalytics : MonoBehaviour
+	public static class GameAnalytics
 	{
 		/// <summary>Every call made, in order, one line each.</summary>
 		public static readonly List<string> Events = new List<string>();

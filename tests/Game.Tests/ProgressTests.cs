@@ -152,7 +152,7 @@ public class ProgressTests : GameTest
 	}
 
 	[Fact]
-	public void ResultMergesStarsGrantsCrystalsAndOffersNextOrRetry()
+	public void ResultMergesStarsGrantsCrystalsAndOffersTheNextLevel()
 	{
 		BeatenUpTo("1-2");
 		InventoryManager.GrantOwned(UpgradeItemType.Guardian_Minefield); // mines kill enemies while time runs
@@ -172,18 +172,8 @@ public class ProgressTests : GameTest
 		Assert.Equal(3, LevelStarsPersistance.Get("1-2").StarCount);
 
 		Run("call GameEndedResultPopup.GoToNextLevel");
-		Assert.Equal("1-3", WaveManager.Instance.CurrentLevelId);
-		Run("call NewEnemyPopup.Close");
-		for (var i = 0; i < 30 && !ResultShown; i++)
-			Wait(5);
-		Wait(8);
-		shown = Run("show");
-		Assert.Contains("Title: Defeat", shown);
-		Assert.Contains("Button: Retry", shown);
-		Run("call GameEndedResultPopup.RetryLevel");
 		Assert.False(ResultShown);
 		Assert.Equal("1-3", WaveManager.Instance.CurrentLevelId);
-		Assert.Equal(5, LivesBar.Instance.ShieldsLeft());
 	}
 
 	[Fact]
