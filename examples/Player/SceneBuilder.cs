@@ -32,7 +32,7 @@ public static class SceneBuilder
 	{
 		Engine.Loading = true;
 		Engine.RegisterHost("gifts.example", GiftServer.Answer);
-		Add<Camera>(null, "Main Camera");
+		Add<Camera>(null, "Main Camera").gameObject.AddComponent<UICamera>();
 		root = Go(null, "UI Root");
 		root.transform.localScale = Vector3.one * (1f / 360);
 
@@ -351,7 +351,8 @@ public static class SceneBuilder
 		var button = HudButton(parent, name, x, -300).gameObject;
 		count = Label(button, name + "Charges");
 		particles = Add<ParticleSystem>(button, "Particles");
-		button.AddComponent<HoverTooltip>().target = Label(Off(button, "Tooltip"), "Text", name + " bolts").gameObject;
+		var tooltip = button.AddComponent<HoverTooltip>().target = Off(button, "Tooltip");
+		Label(tooltip, "Text", name + " bolts");
 		return Sprite(button, "Cooldown");
 	}
 

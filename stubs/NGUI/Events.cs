@@ -1,6 +1,8 @@
-// Stand-in for NGUI's touch handling, event lists and helpers (a UI kit, not part of this build).
+// Stand-in for NGUI's touch handling (press, release and click sent to event triggers), event lists
+// and helpers (a UI kit, not part of this build).
 // Screen is 1280x720 with its centre at the world origin, 360 pixels to a world unit.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 [System.Serializable]
@@ -17,6 +19,12 @@ public class EventDelegate
 
 	/// <summary>Calls the target's public method of that name, with no arguments.</summary>
 	public void Execute() { target.GetType().GetMethod(methodName).Invoke(target, null); }
+
+	/// <summary>Calls each delegate of the list in turn.</summary>
+	public static void Execute(List<EventDelegate> list)
+	{
+		foreach (var d in list) d.Execute();
+	}
 }
 
 public class UIEventTrigger : MonoBehaviour
@@ -26,21 +34,51 @@ public class UIEventTrigger : MonoBehaviour
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 }
 
+/// <summary>
+/// Each frame, a finger going down presses the UI control under it (its triggers' onPress); going up
+/// releases it (onRelease), and clicks it too (onClick) when the finger is still over it.
+/// </summary>
 public class UICamera : MonoBehaviour
 {
+	GameObject pressed;
+
 	public static Camera currentCamera { get { return Camera.main; } }
 
 	/// <summary>Where the finger or mouse is, in screen pixels.</summary>
 	public static Vector2 lastTouchPosition { get { return Input.mousePosition; } }
 
-	/// <summary>The object whose collider is under the finger; null when none.</summary>
+	/// <summary>The UI control (an object with an event trigger) whose collider is under the finger; null when none.</summary>
 	public static GameObject hoveredObject
 	{
 		get
 		{
-			var collider = Physics2D.OverlapPoint(NGUIMath.ScreenToWorld(Input.mousePosition));
+			var collider = Physics2D.OverlapPointAll(NGUIMath.ScreenToWorld(Input.mousePosition))
+				.LastOrDefault(c => c.GetComponent<UIEventTrigger>() != null);
 			return collider != null ? collider.gameObject : null;
 		}
+	}
+
+	void Update()
+	{
+		if (Input.GetMouseButtonDown(0))
+		{
+			pressed = hoveredObject;
+			Send(t => t.onPress);
+		}
+		else if (pressed != null && !Input.GetMouseButton(0))
+		{
+			Send(t => t.onRelease);
+			if (hoveredObject == pressed)
+				Send(t => t.onClick);
+			pressed = null;
+		}
+	}
+
+	void Send(System.Func<UIEventTrigger, List<EventDelegate>> list)
+	{
+		if (pressed != null)
+			foreach (var trigger in pressed.GetComponents<UIEventTrigger>())
+				EventDelegate.Execute(list(trigger));
 	}
 }
 

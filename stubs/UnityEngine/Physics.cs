@@ -69,17 +69,14 @@ namespace UnityEngine
 			return near <= far;
 		}
 
-		/// <summary>The collider containing the world point, the most recently created first; null when none.</summary>
-		public static Collider2D OverlapPoint(Vector2 point)
+		/// <summary>Every collider containing the world point, in creation order.</summary>
+		public static Collider2D[] OverlapPointAll(Vector2 point)
 		{
-			var cs = Engine.Colliders();
-			for (int i = cs.Count - 1; i >= 0; i--)
+			return Engine.Colliders().Where(c =>
 			{
-				cs[i].Bounds(out var min, out var max);
-				if (point.x >= min.x && point.x <= max.x && point.y >= min.y && point.y <= max.y)
-					return cs[i];
-			}
-			return null;
+				c.Bounds(out var min, out var max);
+				return point.x >= min.x && point.x <= max.x && point.y >= min.y && point.y <= max.y;
+			}).ToArray<Collider2D>();
 		}
 	}
 

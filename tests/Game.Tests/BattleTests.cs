@@ -76,6 +76,42 @@ public class BattleTests : GameTest
 		Assert.Contains("Button: Retry", shown);
 	}
 
+	static AudioSource Sound(string name) => SoundsManager.Instance.sources.Single(x => x.clip.name == name);
+
+	/// <summary>Holds a finger on a screen point while the check runs, then lifts it.</summary>
+	void Held(float x, float y, Action check)
+	{
+		Engine.SetPointer(new Vector2(x, y), true);
+		Wait(0.5f);
+		check();
+		Engine.SetPointer(new Vector2(x, y), false);
+		Wait(0.1f);
+	}
+
+	[Fact]
+	public void HudButtonsAnswerATouchWithoutFiringAndTheRoadFires()
+	{
+		BeatenUpTo("3-23");
+		Play("3-24", new[] { Sub("Imp", 10) }); // a tree's collider, made later, lies over Pause
+		Run("call SuperSpecialOfferPopup.Close");
+		Run("call NewEnemyPopup.Close");
+		Wait(1);
+		var pause = GamePlayScene.Instance.pauseButton.GetComponent<UISprite>();
+		AudioSource click = Sound("ButtonClick"), shot = Sound("BallistaShoot");
+		Held(1230, 670, () =>
+		{
+			Assert.Equal(new Color(0.6f, 0.6f, 0.6f), pause.color);
+			Assert.False(click.isPlaying);
+		});
+		Assert.Equal(Color.white, pause.color);
+		Assert.True(click.isPlaying);
+		Held(50, 60, () => Assert.Contains("Text: Fire bolts", Run("show")));
+		Assert.DoesNotContain("Fire bolts", Run("show"));
+		Assert.False(shot.isPlaying);
+		Run("hold 640 300 0.2");
+		Assert.True(shot.isPlaying);
+	}
+
 	[Fact]
 	public void InGameMenuPausesRestartsAndSurrenders()
 	{

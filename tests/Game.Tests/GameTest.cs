@@ -64,6 +64,20 @@ public abstract class GameTest : IDisposable
 
 	protected static SkillInfo Skill(int id) => SkillsManager.Instance.skillsCache.First(x => x.id == id);
 
+	/// <summary>Beats levels up to the given one (stars and chests claimed), past the tutorial.</summary>
+	protected static void BeatenUpTo(string id)
+	{
+		TutorialPersistance.Update(TutorialProgress.t3_BlockingTutorialsDone);
+		foreach (var level in LevelsManager.LevelInfos.TakeWhile(x => !(x is PlayLevelInfo p && p.LevelData.LevelId == id)).Append(
+			LevelsManager.LevelInfos.OfType<PlayLevelInfo>().First(x => x.LevelData.LevelId == id)))
+		{
+			if (level is PlayLevelInfo play)
+				LevelStarsPersistance.Get(play.LevelData.LevelId).Update(true, true, true);
+			else
+				ChestInfoPersistance.Get(((ChestLevelInfo)level).UnlockType).Update(true);
+		}
+	}
+
 	protected static int Owned(InventoryItemType type) => InventoryManager.GetOwnedCount(type);
 
 	protected static void Set(InventoryItemType type, int amount)

@@ -17,20 +17,6 @@ public class ProgressTests : GameTest
 	static void HoursPass(int hours) =>
 		ES.Save("DailyRewardsLastDay", ES.LoadDateTime("DailyRewardsLastDay").Value.AddHours(-hours));
 
-	/// <summary>Beats levels up to the given one (stars and chests claimed), past the tutorial.</summary>
-	static void BeatenUpTo(string id)
-	{
-		TutorialPersistance.Update(TutorialProgress.t3_BlockingTutorialsDone);
-		foreach (var level in LevelsManager.LevelInfos.TakeWhile(x => !(x is PlayLevelInfo p && p.LevelData.LevelId == id)).Append(
-			LevelsManager.LevelInfos.OfType<PlayLevelInfo>().First(x => x.LevelData.LevelId == id)))
-		{
-			if (level is PlayLevelInfo play)
-				LevelStarsPersistance.Get(play.LevelData.LevelId).Update(true, true, true);
-			else
-				ChestInfoPersistance.Get(((ChestLevelInfo)level).UnlockType).Update(true);
-		}
-	}
-
 	/// <summary>
 	/// Spins the open wheel and checks that it granted what stopped under its pointer and nothing
 	/// else, against the counts taken before it opened.
