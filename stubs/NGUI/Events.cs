@@ -19,12 +19,6 @@ public class EventDelegate
 
 	/// <summary>Calls the target's public method of that name, with no arguments.</summary>
 	public void Execute() { target.GetType().GetMethod(methodName).Invoke(target, null); }
-
-	/// <summary>Calls each delegate of the list in turn.</summary>
-	public static void Execute(List<EventDelegate> list)
-	{
-		foreach (var d in list) d.Execute();
-	}
 }
 
 public class UIEventTrigger : MonoBehaviour
@@ -78,7 +72,8 @@ public class UICamera : MonoBehaviour
 	{
 		if (pressed != null)
 			foreach (var trigger in pressed.GetComponents<UIEventTrigger>())
-				EventDelegate.Execute(list(trigger));
+				foreach (var d in list(trigger))
+					d.Execute();
 	}
 }
 
