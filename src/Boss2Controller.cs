@@ -43,8 +43,8 @@ public class Boss2Controller : MonoBehaviour
 		if (material == null)
 			DoInit();
 
-		// Paints on one frame in every 20 to limit texture uploads.
-		if (skipper++ % 20 == 0)
+		// Paints on one frame in every 20 to limit texture uploads, once there is a material.
+		if (material != null && skipper++ % 20 == 0)
 		{
 			DrawLandCorruption();
 		}

@@ -104,7 +104,8 @@ public class Boss4Controller : MonoBehaviour
         if (material == null)
             DoInit();
         
-        DrawLandCorruption();
+        if (material != null)
+            DrawLandCorruption();
     }
 
     private void DoInit()

@@ -33,6 +33,7 @@ public class Catapult : MonoBehaviour
 	public bool treeBusterReady;
 	private bool shootLocked;
 	private bool boltInsured;
+	private Coroutine insureBoltCoroutine;
 
 	public void Awake()
 	{
@@ -53,8 +54,9 @@ public class Catapult : MonoBehaviour
 		kickback2.ResetToBeginning();
 		laserPointer.gameObject.SetActive(InventoryManager.HasOwned(UpgradeItemType.Guardian_Laser));
 		laserDot.gameObject.SetActive(InventoryManager.HasOwned(UpgradeItemType.Guardian_Laser));
-		// Drops any pending insurance window; the coroutine that clears it may still be running
-		// from an earlier round.
+		// Drops any pending insurance window and the coroutine that would clear a new one early.
+		if (insureBoltCoroutine != null)
+			StopCoroutine(insureBoltCoroutine);
 		boltInsured = false;
 
 		this.slowMoHandler.Init();
@@ -215,8 +217,8 @@ public class Catapult : MonoBehaviour
 		var reloadingSound = SoundsManager.Instance.Play("BallistaReloading");
 
 		// The 0.1 s already waited is subtracted so reloaded plays when the next shot becomes
-		// possible; a rate under 0.1 s gives a negative wait.
-		yield return new WaitForSeconds((float)shootingSpeed.TotalSeconds - 0.1f);
+		// possible; a rate under 0.1 s gives a negative wait. Real time, as the rate limit uses.
+		yield return new WaitForSecondsRealtime((float)shootingSpeed.TotalSeconds - 0.1f);
 		reloadingSound.Stop();
 		SoundsManager.Instance.PlayOneShot("BallistaReloaded");
 	}
@@ -259,7 +261,7 @@ public class Catapult : MonoBehaviour
 		if (boltInsured)
 			return true;
 
-		StartCoroutine(InsureBoltCoroutine());
+		insureBoltCoroutine = StartCoroutine(InsureBoltCoroutine());
 		return false;
 	}
 

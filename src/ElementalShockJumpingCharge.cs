@@ -34,11 +34,10 @@ public class ElementalShockJumpingCharge
                     minDist = dist;
                 }
             }
-            // The distance is subtracted before the check, so a jump needs at least twice its
-            // length left: with 10 left, a jump of 6 fails.
-            distanceLeft -= minDist;
+            // A jump needs its length left: with 10 left, a jump of 6 goes and leaves 4.
             if (minDist > distanceLeft)
                 return;
+            distanceLeft -= minDist;
 
             targetEnemy.DoElementalShock(damageLeft, prevEnemy);
             prevEnemy = targetEnemy;

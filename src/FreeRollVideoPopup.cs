@@ -104,8 +104,11 @@ public class FreeRollVideoPopup : ParametrisedPopup
 			AnalyticsEvent.AdStart(true, AdvertisingNetwork.UnityAds, "rewardedVideo");
 			Advertisement.Show("rewardedVideo", new ShowOptions
 			{
-				resultCallback = delegate
+				resultCallback = delegate(ShowResult result)
 				{
+					// Only a video watched to its end grants the roll.
+					if (result != ShowResult.Finished)
+						return;
 					GameWidePopupController.Instance.Show("RewardRoll");
 					AnalyticsEvent.AdComplete(true, AdvertisingNetwork.UnityAds, "rewardedVideo");
 				}

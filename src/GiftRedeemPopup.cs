@@ -85,9 +85,9 @@ public class GiftRedeemPopup : ParametrisedPopup
         using (var www = new WWW($"https://gifts.example/api/demongate/redeem/{key}"))
         {
             yield return www;
-            // An empty reply leaves the loading animation running until its timeout reports a
-            // connection failure.
-            if (www != null && www.text != string.Empty)
+            // An error or an empty reply leaves the loading animation running until its timeout
+            // reports a connection failure.
+            if (www != null && string.IsNullOrEmpty(www.error) && www.text != string.Empty)
             {
                 if (loadingCoroutine != null)
                 {

@@ -81,10 +81,11 @@ public class LivesBar : MonoBehaviour
 
     public void MakeSureNotDefeated()
     {
-        // While a defeat's 2 second window is still open, this starts another full 2 second delay;
-        // the earlier coroutine keeps running as well.
+        // While a defeat's 2 second window is still open, this restarts it with a full 2 second
+        // delay in place of the earlier one.
         if (GamePlayScene.Instance.AlreadyLost && _interruptedInevitableDeath)
         {
+            StopAllCoroutines();
             StartCoroutine(DelayedDefeat());
         }
     }

@@ -65,6 +65,11 @@ public class MusicManager : MonoBehaviour
         }
         else
         {
+            // A swap or continue still waiting or fading in would start the music again.
+            if (this.swapMusicCoroutine != null)
+            {
+                StopCoroutine(this.swapMusicCoroutine);
+            }
             StartCoroutine(StopMusic(true));
         }
     }
@@ -128,7 +133,7 @@ public class MusicManager : MonoBehaviour
         {
             return;
         }
-        StartCoroutine(StartMusic(lastPlayed, fromStart, instant, delay));
+        this.swapMusicCoroutine = StartCoroutine(StartMusic(lastPlayed, fromStart, instant, delay));
     }
 
     public void Stop()

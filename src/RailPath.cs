@@ -68,6 +68,8 @@ public class RailPath
 						}
 					}
 				}
+				else
+					segments.Add(point); // the start, so stored point k sits k segments along
 
 				previous = point;
 

@@ -66,8 +66,8 @@ public class SlowMotionHandler: MonoBehaviour
             yield return null;
         }
 
-        // Finally, go back quickly back from duration.
-        for (var i = 0; i < rampDuration; i++)
+        // Finally, go back quickly back from duration, ending at full speed.
+        for (var i = 0; i <= rampDuration; i++)
         {
             Time.timeScale = Mathf.Lerp(targetSpeed, 1, i / rampDuration);
             yield return null;

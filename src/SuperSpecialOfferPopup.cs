@@ -61,11 +61,10 @@ public class SuperSpecialOfferPopup : ParametrisedPopup
                 timeLeft = TimeSpan.Zero;
             }
 
-            // Only the hours component is shown, so a remaining time of a day or more wraps, e.g.
-            // 1 day 2 h shows as 2:00:00.
+            // Whole hours are shown, so 1 day 2 h shows as 26:00:00.
             timeText.text = string.Format(
                 timeLeftFormat,
-                timeLeft.Hours,
+                (int)timeLeft.TotalHours,
                 timeLeft.Minutes,
                 timeLeft.Seconds);
 

@@ -301,8 +301,7 @@ public class WaveManager : MonoBehaviour
         foreach (var segment in DataManager.Instance.LevelWaveData[CurrentLevelId][CurrentWaveNumber].SubWaves)
         {
             _thisWaveUnspawned += segment.MonsterCount;
-            // Overlord marks a boss here, but unlike the other bosses spawning it never clears the
-            // flag.
+            // Overlord marks a boss here too; spawning it clears the flag as for the other bosses.
             if (segment.MonsterType.IsOneOf("Hypnocrab", "Warper", "Titan", "Napper"))
             {
                 _thisWaveUnspawnedHasBoss = true;
@@ -382,7 +381,7 @@ public class WaveManager : MonoBehaviour
 
                 _thisWaveUnspawned--;
 
-                if (segment.MonsterType.IsOneOf("Hypnocrab", "Warper", "Titan", "Napper"))
+                if (segment.MonsterType.IsOneOf("Hypnocrab", "Warper", "Titan", "Napper", "Overlord"))
                 {
                     _thisWaveUnspawnedHasBoss = false;
                 }

@@ -89,7 +89,8 @@ namespace UnityEngine
 
 	/// <summary>
 	/// A web request: done one frame after it is made; its text is what the host registered with
-	/// Engine.RegisterHost answers for the path, empty for any other host.
+	/// Engine.RegisterHost answers for the path, empty for any other host, which gives an error as
+	/// an unreachable server does.
 	/// </summary>
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
@@ -100,9 +101,11 @@ namespace UnityEngine
 			frame = Engine.frame;
 			var uri = new Uri(url);
 			text = Engine.hosts.TryGetValue(uri.Host, out var answer) ? answer(Uri.UnescapeDataString(uri.AbsolutePath)) : "";
+			error = answer == null ? "Cannot resolve destination host" : null;
 		}
 
 		public string text { get; }
+		public string error { get; }
 		public override bool keepWaiting => Engine.frame <= frame;
 		public void Dispose() { }
 	}

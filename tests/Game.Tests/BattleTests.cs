@@ -116,7 +116,12 @@ public class BattleTests : GameTest
 	public void InGameMenuPausesRestartsAndSurrenders()
 	{
 		Play("1-2", new[] { Sub("Imp", 10, 2) });
+		var music = Find<MusicManager>().audioSource;
+		Run("back"); // while the level's music is still swapping in
+		Run("call InGameMenuPopup.ToggleMusic");
+		Run("call InGameMenuPopup.Continue");
 		Wait(5);
+		Assert.False(music.isPlaying);
 		var imp = Enemies.Single();
 		Run("back");
 		var at = imp.pathProgress.Distance;
@@ -201,6 +206,38 @@ public class BattleTests : GameTest
 		Wait(3);
 		Assert.False(imp.IsAlive);
 		Assert.Contains("Shields: 5", Run("show"));
+	}
+
+	[Fact]
+	public void ChargedShockSkillJumpsToTheNearestEnemyWithinItsRange()
+	{
+		InventoryManager.GrantItems(InventoryItemType.Skill_Shock, 1);
+		Play("1-2", new[] { Sub("Imp", 100), Sub("Imp", 15, delay: 8) });
+		WaitFor(() => Enemies.Length == 2);
+		Run("call ElementalSkillsController.ActivateShock");
+		var (first, second) = (Enemies[0], Enemies[1]);
+		Assert.InRange((first.transform.localPosition - second.transform.localPosition).magnitude, 450, 750);
+		Shoot(first);
+		Wait(0.5f);
+		Assert.True(first.IsAlive);
+		Assert.False(second.IsAlive); // the jump's 16 damage is more than its 15
+	}
+
+	[Fact]
+	public void NapperAndWarperWaitForTheirMasksToBeDrawnBeforeCorruptingTheLand()
+	{
+		BeatenUpTo("2-15");
+		var mask = ImmortalManager.Instance.Boss2LevelMask;
+		var background = ImmortalManager.Instance.Boss4Background;
+		var (maskCall, backgroundCall) = (mask.drawCall, background.drawCall);
+		mask.drawCall = background.drawCall = null; // NGUI has not drawn them yet
+		Play("2-16", new[] { Sub("Napper", 300), Sub("Warper", 300) });
+		Run("call NewEnemyPopup.Close");
+		WaitFor(() => Enemies.Length == 2);
+		Wait(1);
+		mask.drawCall = maskCall;
+		background.drawCall = backgroundCall;
+		Wait(1); // no script error before or after
 	}
 
 	[Fact]

@@ -190,7 +190,9 @@ public class RulesTests : GameTest
 		Assert.Equal(new Vector2(300, 300), path.GetPositionByDistance(700));
 		var onSecond = path.GetPositionByProgress(0.75f);
 		Assert.Equal(300f, onSecond.x, 0);
-		Assert.InRange(onSecond.y, 150f, 160.5f); // its stored points begin one 10-unit segment along
+		Assert.Equal(150f, onSecond.y, 0);
+		Assert.Equal(new Vector2(0, 0), path.GetPositionByDistance(0));
+		Assert.Equal(25f, path.GetPositionByDistance(25).x, 0);
 		Assert.Equal(105f, path.GetPositionByDistance(452.5f).y - path.GetPositionByDistance(347.5f).y, 0);
 		var progress = new RailPathProgress(path);
 		progress.SetTotalProgress(0.5f);

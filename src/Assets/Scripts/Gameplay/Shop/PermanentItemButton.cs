@@ -66,11 +66,10 @@ namespace Assets.Scripts.Gameplay.Shop
                     ? TimeSpan.Zero 
                     : timeLeft;
 
-                // Only hours, minutes and seconds are shown, so days beyond 24 hours are dropped
-                // from the display.
+                // Whole hours, minutes and seconds are shown, so a day shows as 24 hours.
                 discountTimer.text = string.Format(
                     timeLeftFormat,
-                    timeLeft.Value.Hours,
+                    (int)timeLeft.Value.TotalHours,
                     timeLeft.Value.Minutes,
                     timeLeft.Value.Seconds);
                 yield return new WaitForSeconds(0.5f);
