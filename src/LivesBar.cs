@@ -23,7 +23,10 @@ public class LivesBar : MonoBehaviour
 
     public void Init()
     {
-        // The starting count also serves as the denominator in PercentShieldsLeft.
+        // The starting count also serves as the denominator in PercentShieldsLeft. A defeat still
+        // pending from the last attempt is dropped.
+        StopAllCoroutines();
+        _interruptedInevitableDeath = false;
         _livesLeft = StatsCalculator.CalculateStartingShieldCount();
         playDefeatLive.ResetTweensToBeginning();
         playLostLive.ResetTweensToBeginning();

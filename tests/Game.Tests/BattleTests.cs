@@ -134,12 +134,14 @@ public class BattleTests : GameTest
 
 		WaitFor(() => LivesBar.Instance.ShieldsLeft() < 5);
 		var second = Enemies.Single();
+		LivesBar.Instance.LooseLife(4); // the defeat's 2 seconds begin
 		Run("back");
 		Run("call InGameMenuPopup.Restart");
 		var shown = Run("show");
 		Assert.Contains("Shields: 5", shown);
 		Assert.True(second == null);
 		Wait(4.5f);
+		Assert.False(ResultShown); // the last attempt's defeat is gone with it
 		var again = Enemies.Single();
 		Assert.InRange(again.pathProgress.Distance, 0, 60); // the wave starts over
 
