@@ -130,6 +130,6 @@ public class BallBar : MonoBehaviour
 	{
 		// With no shots, 0/0 is NaN and the result is false. For example, 2 misses in 20 shots
 		// gives 0.1, which counts as high accuracy.
-		return ((float)_missCount / (float)_shootsCount) < 0.15f;
+		return ((float)_missCount / _shootsCount) < 0.15f;
 	}
 }

@@ -87,18 +87,18 @@ public class Boss2Controller : MonoBehaviour
 
 				// Falloff is 1 at the brush centre and 0 at a 20-pixel radius; corners of the
 				// square are skipped.
-				float dist = 1f - (current - texPos).magnitude / brushHalfSize;
+				float falloff = 1f - (current - texPos).magnitude / brushHalfSize;
 
 
-				if (dist < 0) continue;
+				if (falloff < 0) continue;
 
 				int index = y * texture.width + x;
 
-				int currentValue = (int)buffer[index];
+				int currentValue = buffer[index];
 
 				// Moves each pixel halfway toward the brush strength but never lowers it, e.g. 100
 				// under a full 255 becomes 177.
-				currentValue = Mathf.Max(currentValue, (currentValue + (int)(dist * 255)) / 2);
+				currentValue = Mathf.Max(currentValue, (currentValue + (int)(falloff * 255)) / 2);
 				if (currentValue > 255) currentValue = 255;
 
 				buffer[index] = (byte)currentValue;

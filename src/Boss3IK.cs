@@ -189,19 +189,19 @@ public class Boss3IK : MonoBehaviour
         // result is relative to the sprite's rest pose.
         float angleAPivot = Vector3.Angle(leg.ClawPivot.position - leg.LegPivot.position, leg.LegPivot.up);
         float angleBPivot = Vector3.Angle(leg.Tip.position - leg.ClawPivot.position, leg.ClawPivot.up);
-        float targetLength = leg.targetLength * leg.targetLength;
-        float clawLength = leg.clawLength * leg.clawLength;
-        float legLength = leg.legLength * leg.legLength;
+        float targetLengthSquared = leg.targetLength * leg.targetLength;
+        float clawLengthSquared = leg.clawLength * leg.clawLength;
+        float legLengthSquared = leg.legLength * leg.legLength;
         
         // Law of cosines for the angle at the leg pivot in the triangle of leg, claw and
         // pivot-to-target distance; if the target is out of reach the cosine leaves [-1, 1] and
         // Acos gives NaN.
-        float cosALegPivot = (targetLength + legLength - clawLength) / (2 * leg.targetLength * leg.legLength);
+        float cosALegPivot = (targetLengthSquared + legLengthSquared - clawLengthSquared) / (2 * leg.targetLength * leg.legLength);
         double angleALegPivot = Mathf.Acos(cosALegPivot) * 180 / Math.PI;
         
-        float a = leg.LegPivot.position.GetAngleTowards(leg.TipEffector.transform.position) - 90;
+        float baseAngle = leg.LegPivot.position.GetAngleTowards(leg.TipEffector.transform.position) - 90;
         
-        float cosClawPivot = (clawLength + targetLength - legLength) / (2 * leg.clawLength * leg.targetLength);
+        float cosClawPivot = (clawLengthSquared + targetLengthSquared - legLengthSquared) / (2 * leg.clawLength * leg.targetLength);
         double angleBClawPivot = Mathf.Acos(cosClawPivot) * 180 / Math.PI;
 
         // Triangle angles sum to 180; e.g. 40 and 60 give 80 at the joint.
@@ -214,7 +214,7 @@ public class Boss3IK : MonoBehaviour
         // Left and right legs bend in mirrored directions.
         float directionMultiplier = leg.isRightOfCenter ? 1 : -1;
         
-        leg.LegPivot.transform.rotation = Quaternion.Euler(0, 0, a + (directionMultiplier * angleBLegPivot));
-        leg.ClawPivot.transform.rotation = Quaternion.Euler(0, 0, a + (directionMultiplier * angleBClawPivotFinal));
+        leg.LegPivot.transform.rotation = Quaternion.Euler(0, 0, baseAngle + (directionMultiplier * angleBLegPivot));
+        leg.ClawPivot.transform.rotation = Quaternion.Euler(0, 0, baseAngle + (directionMultiplier * angleBClawPivotFinal));
     }
 }

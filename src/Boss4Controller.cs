@@ -121,8 +121,7 @@ public class Boss4Controller : MonoBehaviour
             
     private void DrawLandCorruption()
     {
-        Vector2 position = TranslatedPositionVector();    
-        material.SetVector(originPropId, position);
+        material.SetVector(originPropId, TranslatedPositionVector());
         material.SetFloat(sizePropId, _effectSize);
     }        
 

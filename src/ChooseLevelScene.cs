@@ -327,7 +327,7 @@ public class ChooseLevelScene : SceneBase
         {
             int worldIndex = world.Key - 1;
             int worldCount = world.Count();
-            int iterator = 0;
+            int indexInWorld = 0;
             const int totalWorldButtonSpace = 2000;
             int leftMargin = worldIndex == 0 ? 40 : 170;
             int rightMargin = 140;
@@ -354,7 +354,7 @@ public class ChooseLevelScene : SceneBase
 
                 float worldPosition = worldIndex*totalWorldButtonSpace + leftMargin;
                 float availableSpace = totalWorldButtonSpace - rightMargin - leftMargin;
-                float levelPosition = availableSpace*iterator/worldCount;
+                float levelPosition = availableSpace*indexInWorld/worldCount;
 
                 float adjuster = availableSpace/worldCount/2;
 
@@ -365,9 +365,9 @@ public class ChooseLevelScene : SceneBase
 
                 button.transform.localPosition = new Vector3(xPos, yPos);
 
-                button.DisplayShards((iterator%2 == 0));
+                button.DisplayShards((indexInWorld%2 == 0));
 
-                iterator++;
+                indexInWorld++;
 
                 yield return button;
             }

@@ -9,16 +9,15 @@ public class DailyBankPopup : ParametrisedPopup
 		int ownedCount = InventoryManager.GetOwnedCount(InventoryItemType.Ruby);
 		// The ruby bonus grows logarithmically with rubies already owned. With 1000 owned,
 		// log2(2)·80 = 80. With 3000 owned, log2(4)·80 = 160.
-		float n = Mathf.Log(((float)ownedCount + 1000f) / 1000f, 2f) * 80f;
-		int num = Mathf.RoundToInt(n);
+		float rawBonus = Mathf.Log((ownedCount + 1000f) / 1000f, 2f) * 80f;
+		int rubyBonus = Mathf.RoundToInt(rawBonus);
 		// With very few rubies owned the formula rounds to 0, so at least 1 is always granted.
-		if (num < 1)
+		if (rubyBonus < 1)
 		{
-			num = 1;
+			rubyBonus = 1;
 		}
-		InventoryManager.GrantItems(InventoryItemType.Ruby, num, true);
-		string text = "Scrambly made some good investments.\nYou get {R}";
-		Message.text = text + num;
+		InventoryManager.GrantItems(InventoryItemType.Ruby, rubyBonus, true);
+		Message.text = "Scrambly made some good investments.\nYou get {R}" + rubyBonus;
 	}
 
 	public override void OnClosed()

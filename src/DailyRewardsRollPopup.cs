@@ -18,22 +18,22 @@ public class DailyRewardsRollPopup : ParametrisedPopup
 		{
 			return;
 		}
-		int num = (int)arg;
+		int dayNumber = (int)arg;
 		for (int i = 0; i < 7; i++)
 		{
 			// Ticks mark the days before the current one. Ticks needs 7 entries and the other
 			// arrays need 8.
-			Ticks[i].SetActive(i < num - 1);
+			Ticks[i].SetActive(i < dayNumber - 1);
 		}
 		for (int j = 0; j < 8; j++)
 		{
-			miniWheels[j].color = ((j != num - 1) ? new Color(0.92f, 0.95f, 0.62f) : new Color(1f, 0.78f, 0f));
+			miniWheels[j].color = ((j != dayNumber - 1) ? new Color(0.92f, 0.95f, 0.62f) : new Color(1f, 0.78f, 0f));
 		}
 		for (int k = 0; k < 8; k++)
 		{
-			backgrounds[k].color = ((k != num - 1) ? new Color(0.53f, 0.46f, 0.26f) : new Color(0.66f, 0.52f, 0.15f));
+			backgrounds[k].color = ((k != dayNumber - 1) ? new Color(0.53f, 0.46f, 0.26f) : new Color(0.66f, 0.52f, 0.15f));
 		}
-		GameAnalytics.NewDesignEvent("DailyRewardAppeared:" + num);
+		GameAnalytics.NewDesignEvent("DailyRewardAppeared:" + dayNumber);
 	}
 
 	public void InitRoll()
@@ -45,10 +45,10 @@ public class DailyRewardsRollPopup : ParametrisedPopup
 	{
 		// Day 3 ticks days 1 and 2 and highlights index 2.
 		ItemGrant[] rewards = DailySpinRewardsManager.RewardsForDay(DailyRewardsManager.DaysPassed);
-		SpinShieldPopupParams arg = new SpinShieldPopupParams(rewards, delegate
+		SpinShieldPopupParams spinParams = new SpinShieldPopupParams(rewards, delegate
 		{
 		}, "downArrow");
-		GameWidePopupController.Instance.Show("SpinShield", arg);
+		GameWidePopupController.Instance.Show("SpinShield", spinParams);
 	}
 
 	public override void OnClosed()

@@ -78,10 +78,10 @@ public class FreeRollVideoPopup : ParametrisedPopup
 		if (!FreeRollsManager.GetTimeUntilShopFreeRoll().HasValue)
 		{
 			FreeRollsManager.SetShopFreeRollToNow();
-			SpinShieldPopupParams arg = new SpinShieldPopupParams(Rewards, delegate
+			SpinShieldPopupParams spinParams = new SpinShieldPopupParams(Rewards, delegate
 			{
 			}, "downArrow");
-			GameWidePopupController.Instance.Show("SpinShield", arg);
+			GameWidePopupController.Instance.Show("SpinShield", spinParams);
 		}
 		else
 		{

@@ -30,14 +30,14 @@ public class FreeRollsManager
     public static TimeSpan? GetTimeUntilShopFreeRoll()
     {
         // Uses local time, so changing the device clock moves the countdown.
-        var timeSource = DateTime.Now - LastShopRollTime;
-        if (timeSource > shopRollInterval)
+        var elapsed = DateTime.Now - LastShopRollTime;
+        if (elapsed > shopRollInterval)
         {
             // Null means a free roll is ready now.
             return null;
         }
 
-        return shopRollInterval - timeSource;
+        return shopRollInterval - elapsed;
     }
     
     public static void SetShopFreeRollToNow()

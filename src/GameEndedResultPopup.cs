@@ -348,7 +348,7 @@ public class GameEndedResultPopup : MonoBehaviour
 
             if (performCounting)
             {
-                var counter = pointsCounter;
+                var stageStartPoints = pointsCounter;
                 
                 // Counts only this stage's share, starting from the running total reached by the
                 // earlier stages.
@@ -359,7 +359,7 @@ public class GameEndedResultPopup : MonoBehaviour
                 {
                     currentTime += TimeSpan.FromSeconds(Time.unscaledDeltaTime);
                     var stepCrystals = Mathf.RoundToInt((float)(currentTime.TotalSeconds / targetTime.TotalSeconds) * addedThisSlot);
-                    pointsCounter = counter + stepCrystals;
+                    pointsCounter = stageStartPoints + stepCrystals;
 
                     // The last frame overshoots targetTime, so the shown value is clamped to the
                     // rounded stage total.
@@ -371,7 +371,7 @@ public class GameEndedResultPopup : MonoBehaviour
                 }
                 // Resets to the exact unrounded total so fractional shares carry over into the
                 // next stage instead of being lost to rounding.
-                pointsCounter = counter + addedThisSlot;
+                pointsCounter = stageStartPoints + addedThisSlot;
             }
         }
 

@@ -116,18 +116,18 @@ public class GamePlayScene : SceneBase
 
         if (!WaveManager.Instance.IsTutorialLevel && InventoryManager.HasOwned(UpgradeItemType.Guardian_Minefield))
         {
-            var mines = DataManager.Instance.LevelLayoutData[level].RegularPath;
-            var path = new RailPath(mines);
+            var pathPoints = DataManager.Instance.LevelLayoutData[level].RegularPath;
+            var path = new RailPath(pathPoints);
             // Old mines are removed first so a restart does not stack a second set.
             this.mineContainer.KillAllChildren();
             // Progress runs 0.05, 0.09, … up to about 0.97, which places 24 mines along the
             // regular path; float accumulation can shift the last step.
             for (var t = 0.05f; t < 1f; t += 0.04f)
             {
-                var res = path.GetPositionByProgress(t);
+                var minePosition = path.GetPositionByProgress(t);
 
                 var mine = Object.Instantiate(this.minePrefab);
-                mine.transform.RepositionToParent(this.mineContainer, res);
+                mine.transform.RepositionToParent(this.mineContainer, minePosition);
             }
         }
 
@@ -142,9 +142,9 @@ public class GamePlayScene : SceneBase
             skinItem.DoReskin();
         }
 
-        foreach (var skinItem in this.enablerItems)
+        foreach (var enablerItem in this.enablerItems)
         {
-            skinItem.DoEnabling();
+            enablerItem.DoEnabling();
         }
 
         // Cleared per level so each shortage popup gets its first-time variant once per attempt.

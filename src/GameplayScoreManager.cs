@@ -54,16 +54,16 @@ public class GameplayScoreManager
         return 1;
     }
 
-    private static float MaxMonsterScore(SubWaveData w)
+    private static float MaxMonsterScore(SubWaveData subWave)
     {
-        var monsterScoreFactor = MonsterScoreFactor(w.MonsterType);
+        var monsterScoreFactor = MonsterScoreFactor(subWave.MonsterType);
         // A single monster uses interval 1; otherwise the interval has a floor of 0.1 so the
         // division stays bounded.
-        var interval = w.MonsterCount == 1 ? 1 : Mathf.Max(w.Intervals, 0.1f);
+        var interval = subWave.MonsterCount == 1 ? 1 : Mathf.Max(subWave.Intervals, 0.1f);
         // Napper ignores path speed; e.g. a Napper with HP 100 and one monster scores 6*100*1/1 =
         // 600.
-        var speed = w.MonsterType == "Napper" ? 1f : w.PathSpeed;
-        return monsterScoreFactor * w.MonsterHP * speed / interval;
+        var speed = subWave.MonsterType == "Napper" ? 1f : subWave.PathSpeed;
+        return monsterScoreFactor * subWave.MonsterHP * speed / interval;
     }
 
     private static float MonsterScoreFactor(string monsterType)

@@ -22,13 +22,13 @@ public class GiftRedeemPopup : ParametrisedPopup
     /// </summary>
     public string PrepareKey(object keyInput)
     {
-        var text = keyInput.ToString().Trim();
-        if (text.ToLower().IsOneOf(new[] { "mercat", "rainbow", "axolotl", "baobab", "platypus", "sunfish" }))
+        var trimmedKey = keyInput.ToString().Trim();
+        if (trimmedKey.ToLower().IsOneOf(new[] { "mercat", "rainbow", "axolotl", "baobab", "platypus", "sunfish" }))
         {
-            return text.ToLower();
+            return trimmedKey.ToLower();
         }
 
-        return text;
+        return trimmedKey;
     }
 
     public override void InitPopup(object arg)
@@ -94,12 +94,12 @@ public class GiftRedeemPopup : ParametrisedPopup
                     StopCoroutine(loadingCoroutine);
                 }
 
-                var text = www.text;
-                if (text == "#0#")
+                var reply = www.text;
+                if (reply == "#0#")
                 {
                     SetStatusAndShowButton("This gift was already redeemed by somebody else.");
                 }
-                else if (text == "#-#")
+                else if (reply == "#-#")
                 {
                     SetStatusAndShowButton("Invalid gift key.");
                 }
@@ -173,13 +173,13 @@ public class GiftRedeemPopup : ParametrisedPopup
     /// </summary>
     public static bool WasAlreadyUsed(string key)
     {
-        var data = ES.LoadString(GIFT_KEYS_SUCCESSFULY_TRIED, string.Empty);
-        return data.Split('|').Any(x => x == key);
+        var usedKeys = ES.LoadString(GIFT_KEYS_SUCCESSFULY_TRIED, string.Empty);
+        return usedKeys.Split('|').Any(x => x == key);
     }
 
     private void AddUsedSuccessful(string key)
     {
-        var data = ES.LoadString(GIFT_KEYS_SUCCESSFULY_TRIED, string.Empty);
-        ES.Save(GIFT_KEYS_SUCCESSFULY_TRIED, data + "|" + key);
+        var usedKeys = ES.LoadString(GIFT_KEYS_SUCCESSFULY_TRIED, string.Empty);
+        ES.Save(GIFT_KEYS_SUCCESSFULY_TRIED, usedKeys + "|" + key);
     }
 }

@@ -30,16 +30,16 @@ public class GuardianScene : SceneBase
 		// 480.
 		int positionX = 100;
 		this.skillPanel.transform.KillAllChildren<GuardianButton>();
-		ItemPricesRepository.GetGuardianItems().Each(delegate(VirtualPurchaseUpgrade x)
+		ItemPricesRepository.GetGuardianItems().Each(delegate(VirtualPurchaseUpgrade guardian)
 		{
 			GuardianButton guardianButton = UnityEngine.Object.Instantiate<GuardianButton>(this.buttonPrefab);
 			guardianButton.transform.RepositionToParent(this.skillPanel.transform);
-			guardianButton.transform.localPosition = new UnityEngine.Vector3((float)positionX, 62f, 0f);
-			guardianButton.Init(x);
+			guardianButton.transform.localPosition = new UnityEngine.Vector3(positionX, 62f, 0f);
+			guardianButton.Init(guardian);
 			positionX += 190;
 		});
 		// positionX is already one step past the last button, so with three items the spacer lands
 		// at 570 - 85 = 485.
-		this.postSpacer.localPosition = new UnityEngine.Vector3((float)(positionX - 85), 0f, 0f);
+		this.postSpacer.localPosition = new UnityEngine.Vector3(positionX - 85, 0f, 0f);
 	}
 }

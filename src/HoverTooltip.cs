@@ -10,10 +10,10 @@ public class HoverTooltip : MonoBehaviour
     public void Awake()
     {
         // Adds a new UIEventTrigger rather than reusing an existing one.
-        var collider = gameObject.AddComponent<UIEventTrigger>();
+        var eventTrigger = gameObject.AddComponent<UIEventTrigger>();
 
-        collider.onPress.Add(new EventDelegate(this, "Show"));
-        collider.onRelease.Add(new EventDelegate(this, "Hide"));
+        eventTrigger.onPress.Add(new EventDelegate(this, "Show"));
+        eventTrigger.onRelease.Add(new EventDelegate(this, "Hide"));
     }
 
     public void Show() { target.gameObject.SetActive(true); }

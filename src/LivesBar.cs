@@ -105,10 +105,10 @@ public class LivesBar : MonoBehaviour
 
     public float PercentShieldsLeft(int penalty = 0)
     {
-        int sl = _livesLeft - penalty;
+        int shieldsLeft = _livesLeft - penalty;
         // Capped at 1 when shields were added beyond the starting count; e.g. 3 left of 10 with
         // penalty 1 gives 0.2.
-        return Mathf.Min(1f, (float) sl / (float) StatsCalculator.CalculateStartingShieldCount());
+        return Mathf.Min(1f, (float) shieldsLeft / StatsCalculator.CalculateStartingShieldCount());
     }
 
     public int ShieldsLeft()

@@ -21,7 +21,7 @@ public class RewardScene : SceneBase
 
         // The scroll position is saved and restored so rebuilding the list keeps the player's
         // place.
-        var aftePos = this.ScrollView.transform.localPosition;
+        var savedPosition = this.ScrollView.transform.localPosition;
 
         var slots = GameplayRewardsManager.GetAllRewardsProgress().ToArray();
 
@@ -36,10 +36,10 @@ public class RewardScene : SceneBase
         }
 
         this.ScrollView.ResetPosition();
-        this.ScrollView.transform.localPosition = aftePos;
+        this.ScrollView.transform.localPosition = savedPosition;
         // The clip offset has to match the restored position, or the panel shows the wrong part of
         // the list.
-        this.ScrollView.GetComponent<UIPanel>().clipOffset = new Vector2(0, -aftePos.y);
+        this.ScrollView.GetComponent<UIPanel>().clipOffset = new Vector2(0, -savedPosition.y);
 
         // A pending attention pulse from an earlier open is stopped so reopening cannot run two at
         // once.

@@ -67,9 +67,9 @@ public class Rock : MonoBehaviour
 	/// </summary>
 	public void Tint(bool small, bool fire, bool ice, bool shock)
 	{
-		bool activation = !small && (fire || ice || shock);
-		elementGlow.gameObject.SetActive(activation);
-		if (!activation) return;
+		bool showGlow = !small && (fire || ice || shock);
+		elementGlow.gameObject.SetActive(showGlow);
+		if (!showGlow) return;
 
 		isElementFire = fire;
 		isElementIce = ice;
@@ -144,7 +144,7 @@ public class Rock : MonoBehaviour
 	/// </summary>
 	private bool IsOutScreen()
 	{
-		float width = (float)Screen.width / (float)Screen.height;
+		float width = (float)Screen.width / Screen.height;
 		return transform.position.x > width + 0.2 ||
 		    transform.position.x < -(width + 0.2) ||
 		    transform.position.y < -1.2 ||

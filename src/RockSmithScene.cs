@@ -46,8 +46,7 @@ public class RockSmithScene : SceneBase
         }
 
         var boughtTimes = ES.LoadInt(keyToUse, 0);
-        var newPrice = boughtTimes * 20 + 100;
-        return newPrice;
+        return boughtTimes * 20 + 100;
     }
 
     public void RefreshSkills()

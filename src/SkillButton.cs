@@ -40,11 +40,11 @@ public class SkillButton : MonoBehaviour {
             Vector3 diff = parent.transform.localPosition - transform.localPosition;
             // Turns the offset to the parent into a z angle in degrees so the chain points at the
             // parent button.
-            float extension = diff.x < 0 
+            float angle = diff.x < 0 
                 ? 360-Mathf.Atan2(diff.x, -diff.y) * 180/Mathf.PI*-1 
                 : Mathf.Atan2(diff.x, -diff.y) * 180/Mathf.PI;
             
-            chain.transform.eulerAngles = new Vector3(0, 0, extension);
+            chain.transform.eulerAngles = new Vector3(0, 0, angle);
             // Chain length is the distance times 2.5; for example a gap of 100 gives height 250.
             chain.height = (int)(diff.magnitude*2.5f);
             if(!IsBuyable())

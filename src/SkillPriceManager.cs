@@ -151,7 +151,7 @@ public class SkillPriceManager
 
 	public static int GetCrystalsAlreadySpent()
 	{
-		int num = 0;
+		int crystalsSpent = 0;
 		foreach (SkillInfo skillInfo in SkillsManager.Instance.skillsCache)
 		{
 			if (skillInfo.currentRank != 0)
@@ -163,31 +163,31 @@ public class SkillPriceManager
 				{
 					// Rank r costs base times r, so ranks 1..3 total base*(1+2+3); with base 150
 					// that is 150+300+450 = 900. Ranks above 3 add nothing here.
-					num += SkillPriceManager.GetUpgradePricePerOrder(skillPurchaseOrderBySkillID);
+					crystalsSpent += SkillPriceManager.GetUpgradePricePerOrder(skillPurchaseOrderBySkillID);
 				}
 				if (skillInfo.currentRank >= 2)
 				{
-					num += SkillPriceManager.GetUpgradePricePerOrder(skillPurchaseOrderBySkillID) * 2;
+					crystalsSpent += SkillPriceManager.GetUpgradePricePerOrder(skillPurchaseOrderBySkillID) * 2;
 				}
 				if (skillInfo.currentRank >= 3)
 				{
-					num += SkillPriceManager.GetUpgradePricePerOrder(skillPurchaseOrderBySkillID) * 3;
+					crystalsSpent += SkillPriceManager.GetUpgradePricePerOrder(skillPurchaseOrderBySkillID) * 3;
 				}
 			}
 		}
-		return num;
+		return crystalsSpent;
 	}
 
 	public static int GetRubiesAlreadySpent()
 	{
-		int num = 0;
+		int rubiesSpent = 0;
 		int totalSkillsAugmentedCount = SkillPriceManager.GetTotalSkillsAugmentedCount();
 		for (int i = 0; i < totalSkillsAugmentedCount; i++)
 		{
 			// Sums the table prefix: three augments spent 30+40+50 = 120.
-			num += SkillPriceManager.GetAugmentPrice(i);
+			rubiesSpent += SkillPriceManager.GetAugmentPrice(i);
 		}
-		return num;
+		return rubiesSpent;
 	}
 
 	public static int GetUpgradePrice(SkillInfo info)

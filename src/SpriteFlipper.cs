@@ -29,8 +29,8 @@ public class SpriteFlipper : MonoBehaviour
 			// Waits before toggling, so the reset normal look shows for one full interval.
 			yield return new WaitForSeconds(intervals);
 			// True when currently unflipped.
-			var isFlipped = sprite.flip == UIBasicSprite.Flip.Nothing;
-			sprite.flip = isFlipped? flipDirection:UIBasicSprite.Flip.Nothing;
+			var isUnflipped = sprite.flip == UIBasicSprite.Flip.Nothing;
+			sprite.flip = isUnflipped? flipDirection:UIBasicSprite.Flip.Nothing;
 		}
 	}
 }

@@ -18,8 +18,7 @@ public class StatsCalculator
     #region STATS RETRIEVAL
     public static float CalculatePercentDamage(float maxHP, float basePercent)
     {
-        float val = maxHP*basePercent;
-        return val;
+        return maxHP*basePercent;
     }
 
     public static float CalculateElementalDamageFactor(bool shadowMarked)

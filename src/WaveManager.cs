@@ -250,8 +250,8 @@ public class WaveManager : MonoBehaviour
             int rockOnWaveEnd = Mathf.RoundToInt(StatsCalculator.StatRockOnWaveEndChance);
             BallBar.Instance.GiveBalls(rockOnWaveEnd);
 
-            int hearthOnWaveEnd = Mathf.RoundToInt(StatsCalculator.StatShieldOnWaveEndChance);
-            LivesBar.Instance.AddLife(hearthOnWaveEnd);
+            int shieldsOnWaveEnd = Mathf.RoundToInt(StatsCalculator.StatShieldOnWaveEndChance);
+            LivesBar.Instance.AddLife(shieldsOnWaveEnd);
         }
 
         waveNumberLabel.text = (CurrentWaveNumber + 1) + "/" + DataManager.Instance.LevelWaveData[CurrentLevelId].Length;
