@@ -34,8 +34,8 @@ public class BuyEnchantmentPopup : ParametrisedPopup
 		{
 			// Increments a per-item purchase counter under the key from the params; a missing key
 			// counts as zero.
-			int num = ES.LoadInt(_params.boughtTimesKey, 0);
-			ES.Save(_params.boughtTimesKey, num + 1);
+			int boughtTimes = ES.LoadInt(_params.boughtTimesKey, 0);
+			ES.Save(_params.boughtTimesKey, boughtTimes + 1);
 			Close();
 			// Reloads the screen so it reflects the new inventory and the updated purchase count.
 			ScreenManager.Instance.Reload();

@@ -198,7 +198,7 @@ public class Catapult : MonoBehaviour
 		yield return new WaitForSeconds(0.1f);
 		CreateBall(false).Shoot(distanceNormalized);
 
-		var subRock = StatsCalculator.DetermineSucess(StatsCalculator.StatFire1SmallRockChance);
+		var subRock = StatsCalculator.DetermineSucess(StatsCalculator.StatSubRockChance);
 		var secondSubRock = StatsCalculator.DetermineSucess(StatsCalculator.StatSubRockTrippleChance);
 		var randomSide = Random.value <= 0.5f ? -1 : 1;
 

@@ -22,7 +22,7 @@ public class ChestButton: BaseLevelButton<ChestLevelInfo>
                 image.color = new Color(0.5f, 0, 0);
                 if (info.IsDone)
                 {
-                    chest.color = new Color(0.4f, 0.28f, 0.28f); ;
+                    chest.color = new Color(0.4f, 0.28f, 0.28f);
                 }
                 else
                 {
@@ -37,7 +37,7 @@ public class ChestButton: BaseLevelButton<ChestLevelInfo>
             {
                 image.color = new Color(0.1f, 0.1f, 0.1f);
                 chest.color = new Color(0.25f, 0.25f, 0.25f);
-                ribbon.gameObject.SetActive(isGift && true);
+                ribbon.gameObject.SetActive(isGift);
                 ribbon.color = new Color(0.25f, 0.25f, 0.25f);
             }
         

@@ -19,8 +19,6 @@ public class DepthRewire : MonoBehaviour
 
 	private void Start()
 	{
-		var children = gameObject.GetComponentsInChildren<UISprite>(true);
-
 		// Takes the first tagged sprite found under SearchIn, including inactive ones.
 		UISprite mainPart = Enumerable.FirstOrDefault(SearchIn.FindComponentsInChildrenWithTag<UISprite>("MainMonsterBody", true));
 

@@ -124,7 +124,7 @@ public class StatsCalculator
 
     /// Chance to create a SubRock on hit
 
-    public static float StatFire1SmallRockChance { get { return SubRockChance; }}
+    public static float StatSubRockChance { get { return SubRockChance; }}
     /// Chance to create two SubRocks instead of one
     
     public static float StatSubRockTrippleChance { get { return SubRockTrippleChance; }}

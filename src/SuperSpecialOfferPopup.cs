@@ -46,10 +46,10 @@ public class SuperSpecialOfferPopup : ParametrisedPopup
         itemName.text = _currentPurchase.Name;
         itemDescription.text = _currentPurchase.Description;
 
-        StartCoroutine(CountRollTimeLeft());
+        StartCoroutine(CountOfferTimeLeft());
     }
 
-    public IEnumerator CountRollTimeLeft()
+    public IEnumerator CountOfferTimeLeft()
     {
         while (true)
         {

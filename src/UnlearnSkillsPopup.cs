@@ -39,7 +39,7 @@ public class UnlearnSkillsPopup : ParametrisedPopup
         {
             if (crystalsRestored > 0)
             {
-                description += "\n{TC}" + crystalsRestored;;
+                description += "\n{TC}" + crystalsRestored;
             }
 
             if (rubiesRestored > 0)

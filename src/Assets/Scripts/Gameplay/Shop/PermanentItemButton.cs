@@ -48,7 +48,7 @@ namespace Assets.Scripts.Gameplay.Shop
         public void OnEnable()
         {
             // The timer runs only while the button is active; OnDisable stops this handle.
-            _timerRunning = StartCoroutine(CountRollTimeLeft());
+            _timerRunning = StartCoroutine(CountOfferTimeLeft());
         }
 
         public void OnDisable()
@@ -56,7 +56,7 @@ namespace Assets.Scripts.Gameplay.Shop
             StopCoroutine(_timerRunning);
         }
 
-        public IEnumerator CountRollTimeLeft()
+        public IEnumerator CountOfferTimeLeft()
         {
             while(true)
             {
