@@ -65,11 +65,9 @@ public class MusicManager : MonoBehaviour
         }
         else
         {
-            // A swap or continue still waiting or fading in would start the music again.
-            if (this.swapMusicCoroutine != null)
-            {
-                StopCoroutine(this.swapMusicCoroutine);
-            }
+            // Every swap, start or fade still running is dropped, so none of them starts the
+            // music again.
+            StopAllCoroutines();
             StartCoroutine(StopMusic(true));
         }
     }
@@ -133,7 +131,7 @@ public class MusicManager : MonoBehaviour
         {
             return;
         }
-        this.swapMusicCoroutine = StartCoroutine(StartMusic(lastPlayed, fromStart, instant, delay));
+        StartCoroutine(StartMusic(lastPlayed, fromStart, instant, delay));
     }
 
     public void Stop()
